@@ -1,6 +1,7 @@
 using BehaviorDesigner.Runtime;
+using Easy2dPanel;
 using JALLATIX;
-using JALLATIX.UI;
+using HW.UI;
 using Pathfinding;
 using System;
 using UniRx;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
+using Easy2dPanel;
 using HW.UI;
 using UniRx;
 using UnityEngine;

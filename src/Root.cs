@@ -1,4 +1,4 @@
-using JALLATIX.UI;
+using HW.UI;
 using UnityEngine;
 
 /// <summary>

@@ -38,7 +38,7 @@ public class ScoreMgr : Singleton<ScoreMgr> {
 
 	void OnAiDied(Tank tank)
 	{
-		if(tank.tankType == TankType.AI)
+		if(tank.tankType == TankType.ai)
 		{
 			killAiNum.Value += 1;
 		}

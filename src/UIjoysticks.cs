@@ -112,10 +112,10 @@ public class UIjoysticks : MonoBehaviour
     {
         switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
         {
-            case Tank.SkillType.PointShooting:
+            case SkillType.PointShooting:
                 btShow.GetComponent<Image>().sprite = Resources.Load<Sprite>("skill/定点打击");
                 break;
-            case Tank.SkillType.SanShe:
+            case SkillType.SanShe:
                 btShow.GetComponent<Image>().sprite = Resources.Load<Sprite>("skill/弹幕扫射");
                 break;
         }
@@ -133,12 +133,12 @@ public class UIjoysticks : MonoBehaviour
         }
         switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
         {
-            case Tank.SkillType.SanShe:
+            case SkillType.SanShe:
                 {
                     OnSanSheSkill_Drag();
                 }
                 break;
-            case Tank.SkillType.PointShooting:
+            case SkillType.PointShooting:
                 break;
             default:
                 break;
@@ -158,7 +158,7 @@ public class UIjoysticks : MonoBehaviour
         }
         else
         {
-            Vector3 v3s = JALLATIX.UI.TTUIRoot.Instance.uiCamera.ScreenToWorldPoint(touchPos);//得到点击位置的 世界坐标
+            Vector3 v3s = HW.UI.TTUIRoot.Instance.uiCamera.ScreenToWorldPoint(touchPos);//得到点击位置的 世界坐标
             Vector3 tempDir = ((new Vector3(v3s.x, v3s.y, 0)) - initPosition) / R;//在UI摇杆范围外 方向是点击位置的世界坐标-圆心的世界坐标
 
             btMove.position = v3s;
@@ -226,11 +226,11 @@ public class UIjoysticks : MonoBehaviour
 
         switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
         {
-            case Tank.SkillType.SanShe:
+            case SkillType.SanShe:
                 btMove.gameObject.SetActive(true);
                 zone.gameObject.SetActive(true);
                 break;
-            case Tank.SkillType.PointShooting:
+            case SkillType.PointShooting:
                 break;
             default:
                 break;
@@ -259,10 +259,10 @@ public class UIjoysticks : MonoBehaviour
 
         switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
         {
-            case Tank.SkillType.SanShe:
+            case SkillType.SanShe:
                 OnSanSheSkill_EndDrag();
                 break;
-            case Tank.SkillType.PointShooting:
+            case SkillType.PointShooting:
                 OnPointShootingSkill_EndDrag();
                 break;
         }
