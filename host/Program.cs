@@ -61,7 +61,7 @@ public static class Program
             EngineHost.RegisterScene("level" + level, Path.Combine(scenes, "level.json"));
         }
         EngineHost.LoadScene("mainMenue");
-        Frames(2);
+        Frames(2 * FramesPerSecond);
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -257,7 +257,13 @@ public static class Program
     /// </summary>
     static GameObject Topmost(string name, Func<GameObject, bool> test)
     {
-        GameObject found = Active().Select(a => a.go).LastOrDefault(g => g.name == name && test(g));
+        int slash = name.LastIndexOf('/');
+        int index = 0;
+        GameObject parent = slash > 0 && int.TryParse(name.Substring(slash + 1), out index)
+            ? Active().Select(a => a.go).LastOrDefault(g => g.name == name.Substring(0, slash)) : null;
+        GameObject found = parent != null && index < parent.transform.childCount && test(parent.transform.GetChild(index).gameObject)
+            ? parent.transform.GetChild(index).gameObject
+            : Active().Select(a => a.go).LastOrDefault(g => g.name == name && test(g));
         if (found == null)
         {
             Console.WriteLine("no active object: " + name);

@@ -261,7 +261,11 @@ namespace UnityEngine
                 }
                 objects.RemoveAll(x => x.destroyed);
             }
-            else if (o is Component c && !(c is Transform))
+            else if (o is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not allowed.");
+            }
+            else if (o is Component c)
             {
                 if (c is MonoBehaviour b && b.awoken)
                 {
