@@ -340,8 +340,9 @@ public static class Program
             {
                 parts.Add("fill " + N(image.fillAmount, "0.00"));
             }
+            Vector3 at = EngineHost.ScreenPosition(go.transform);
             Console.WriteLine(new string(' ', 2 * depth) + go.name + (parts.Count > 0 ? ": " + string.Join(" ", parts) : "")
-                + (button ? " [button]" : ""));
+                + (button ? " [button]" : "") + " at (" + N(at.x, "0") + ", " + N(at.y, "0") + ")");
         }
 
         Camera cam = Camera.main;

@@ -161,8 +161,6 @@ public class GameManager : MonoSingleton<GameManager>
         isGuidance.Subscribe(x => { ES2.Save<bool>(x, "isGuidanceKey");});
 
         _maxPasstLevel = Singleton<TjTools>.Instance.LoadES2<int>("maxPasstLevelKey", 0);
-
-        AudioController.Instance.BGMPlay(AudioName.BackgroundMusic, 1);
     }
 
 

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Starts the built host as its own process with a command script and a save folder of its own, and
@@ -52,10 +53,11 @@ public static class HostRun
     }
 
     /// <summary>
-    /// The line of that object's name on a screen (trimmed), or null.
+    /// The line of that object's name on a screen, trimmed and without its screen position, or null.
     /// </summary>
     public static string Line(string screen, string name)
     {
-        return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + ":") || l.StartsWith(name + " "));
+        return screen.Split('\n').Select(l => Regex.Replace(l.Trim(), @" at \(-?\d+, -?\d+\)$", ""))
+            .FirstOrDefault(l => l == name || l.StartsWith(name + ":") || l.StartsWith(name + " "));
     }
 }
