@@ -364,6 +364,15 @@ public static class Program
             Console.WriteLine(line);
         }
 
+        foreach (var (go, _) in active)
+        {
+            if (go.name.EndsWith("(Clone)") && !(go.transform is RectTransform) && go.GetComponent<Tank>() == null)
+            {
+                Vector3 p = go.transform.position;
+                Console.WriteLine("object " + go.name.Replace("(Clone)", "") + " at (" + N(p.x, "0.00") + ", " + N(p.y, "0.00") + ", " + N(p.z, "0.00") + ")");
+            }
+        }
+
         foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
         {
             if (source.isPlaying && source.clip != null)

@@ -225,7 +225,7 @@ public class GameCtrl : MonoBehaviour
             }
 
             PlayerMgr.coinCount.Value += gamePassResult.coinCount;
-            PlayerMgr.SetLevelStart(MonoSingleton<GameManager>.Instance.currentLevel, gamePassResult.cardNum);
+            PlayerMgr.SetLevelStart(MonoSingleton<GameManager>.Instance.currentLevel, gamePassResult.startNum);
             Singleton<PlayerMgr>.Instance.SetCard(gamePassResult.cardId, gamePassResult.cardNum);
 
             TTUIPage.ShowPage<GameOverSuccessPanel>();

@@ -53,7 +53,7 @@ public class GamePanel : TTUIPage {
         });
         pauseBt.onClick.AddListener(() => {
             ShowPage<PausePanel>();
-            MonoSingleton<GameManager>.Instance.SetGameState(GameState.UI);
+            MonoSingleton<GameManager>.Instance.SetGameState(GameState.Pause);
         });
 
         GameEvent.onTaskInfoChanged.AddListener(OnTaskUpdate);
