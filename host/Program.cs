@@ -227,7 +227,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Puts the pressed finger (touch and held mouse) at its point, or lifts it.
+    /// Puts the pressed finger (a touch) at its point, or lifts it.
     /// </summary>
     static void Finger(bool down)
     {
@@ -239,7 +239,6 @@ public static class Program
         {
             EngineHost.SetTouches();
         }
-        EngineHost.SetMouse(new Vector3(finger.x, finger.y, 0), down);
     }
 
     static bool IsPressed(string name)

@@ -147,8 +147,8 @@ public class UIjoysticks : MonoBehaviour
 
     void OnSanSheSkill_Drag()
     {
-        // Reads the Touch struct captured on press, which is a copy, so its position stays at the
-        // press point unless touch is assigned again.
+        // Touch is a struct copy, so the last finger is read again for where it is now.
+        touch = Input.GetTouch(Input.touchCount - 1);
         touchPos = touch.position;
         // Inside the circle the knob follows the touch directly; outside it is placed at the
         // touch's world point and then pulled back onto the rim.
