@@ -321,8 +321,9 @@ public static class Program
         {
             Text text = go.GetComponent<Text>();
             Image image = go.GetComponent<Image>();
+            RawImage raw = go.GetComponent<RawImage>();
             bool button = go.GetComponent<Button>() != null;
-            if (text == null && image == null && !button)
+            if (text == null && image == null && raw == null && !button)
             {
                 continue;
             }
@@ -334,6 +335,10 @@ public static class Program
             if (image != null && image.sprite != null)
             {
                 parts.Add("sprite " + image.sprite.name);
+            }
+            if (raw != null && raw.texture != null)
+            {
+                parts.Add("texture " + raw.texture.GetType().Name);
             }
             if (image != null && image.fillAmount != 1)
             {

@@ -12,6 +12,7 @@ public class StartTests
         Assert.Equal("levelTxt: \"1\"", HostRun.Line(s[0], "levelTxt"));
         Assert.Equal("cardTxt: \"0/10\"", HostRun.Line(s[0], "cardTxt"));
         Assert.Equal("Text: \"fps: 60.0\"", HostRun.Line(s[0], "Text"));
+        Assert.Equal("RawImage: texture RenderTexture", HostRun.Line(s[0], "RawImage"));
         Assert.Contains("audio: Audio/BackgroundMusic playing", s[0]);
         Assert.Equal("tipTxt: \"敬请期待\"", HostRun.Line(s[1].Substring(s[1].IndexOf("menueBt")), "tipTxt"));
         Assert.DoesNotContain("敬请期待", s[2]);

@@ -22,6 +22,9 @@ namespace UnityEngine
         static readonly Dictionary<string, string> scenes = new Dictionary<string, string>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingScene;
+        /// <summary>An async load takes one whole frame: it is done at the end of the first frame that starts after the request.</summary>
+        static int pendingAt;
+        static bool running;
         static int deferDepth;
         internal static int prefabDepth;
         /// <summary>Frames run so far.</summary>
@@ -63,6 +66,7 @@ namespace UnityEngine
             if (scenes.ContainsKey(name))
             {
                 pendingScene = name;
+                pendingAt = running ? frame + 1 : frame;
             }
             else
             {
@@ -73,6 +77,8 @@ namespace UnityEngine
         /// <summary>Starts, FixedUpdate, physics, Update, FrameTick, coroutines, time, then destroys and a scene load.</summary>
         public static void RunFrame()
         {
+            int current = frame;
+            running = true;
             Input.mouseDown = Input.mouseHeld && !Input.mouseWasHeld;
             Input.mouseWasHeld = Input.mouseHeld;
             for (int i = 0; i < behaviours.Count; i++)
@@ -108,7 +114,8 @@ namespace UnityEngine
             }
             pendingDestroy.Clear();
             behaviours.RemoveAll(b => b.destroyed);
-            if (pendingScene != null)
+            running = false;
+            if (pendingScene != null && current >= pendingAt)
             {
                 string s = pendingScene;
                 pendingScene = null;
