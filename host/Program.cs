@@ -349,31 +349,27 @@ public static class Program
                 + (button ? " [button]" : "") + " at (" + N(at.x, "0") + ", " + N(at.y, "0") + ")");
         }
 
-        Camera cam = Camera.main;
         foreach (var (go, _) in active)
         {
             Tank tank = go.GetComponent<Tank>();
-            if (tank == null)
+            if (tank != null)
             {
-                continue;
+                Console.WriteLine("tank " + tank.id + " hp " + N(tank.hp != null ? tank.hp.Value : 0, "0.##") + "/" + N(tank.fullHp, "0.##") + World(go));
             }
-            Vector3 p = go.transform.position;
-            string line = "tank " + tank.id + " hp " + N(tank.hp != null ? tank.hp.Value : 0, "0.##") + "/" + N(tank.fullHp, "0.##")
-                + " at (" + N(p.x, "0.00") + ", " + N(p.y, "0.00") + ", " + N(p.z, "0.00") + ")";
-            if (cam != null)
-            {
-                Vector3 s = cam.WorldToScreenPoint(p);
-                line += " screen (" + N(s.x, "0") + ", " + N(s.y, "0") + ")";
-            }
-            Console.WriteLine(line);
         }
-
         foreach (var (go, _) in active)
         {
+            if (go.GetComponent<Grass>() != null)
+            {
+                Console.WriteLine("grass " + go.name + " alpha " + N(go.GetComponent<Renderer>().material.color.a, "0.0"));
+            }
+            if (go.GetComponent<BrokenWall>() != null)
+            {
+                Console.WriteLine("wall " + go.name + World(go));
+            }
             if (go.name.EndsWith("(Clone)") && !(go.transform is RectTransform) && go.GetComponent<Tank>() == null)
             {
-                Vector3 p = go.transform.position;
-                Console.WriteLine("object " + go.name.Replace("(Clone)", "") + " at (" + N(p.x, "0.00") + ", " + N(p.y, "0.00") + ", " + N(p.z, "0.00") + ")");
+                Console.WriteLine("object " + go.name.Replace("(Clone)", "") + World(go));
             }
         }
 
@@ -390,6 +386,21 @@ public static class Program
         }
         oneShots.Clear();
         Console.WriteLine("--- end ---");
+    }
+
+    /// <summary>
+    /// " at (x, y, z)" of a world object, and its point on the screen when there is a main camera.
+    /// </summary>
+    static string World(GameObject go)
+    {
+        Vector3 p = go.transform.position;
+        string line = " at (" + N(p.x, "0.00") + ", " + N(p.y, "0.00") + ", " + N(p.z, "0.00") + ")";
+        if (Camera.main != null)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(p);
+            line += " screen (" + N(s.x, "0") + ", " + N(s.y, "0") + ")";
+        }
+        return line;
     }
 
     /// <summary>
