@@ -124,6 +124,19 @@ public class LevelTests
     }
 
     [Fact]
+    public void OnlyTheListedTargetsCountForAKillGroupTask()
+    {
+        string[] s = HostRun.Screens(HostRun.Run(HostRun.PlayedSave(("maxPasstLevelKey", "1")), new[] { "click playBt", "wait 1", "key W 3" }
+            .Concat(Shots(4, "944 594")).Append("wait 1").Append("show").Concat(Shots(1, "640 594")).Append("wait 2").Concat(Shots(2, "640 594"))
+            .Append("wait 1").Append("show").ToArray()));
+        Assert.DoesNotContain("tank 1002", s[0]);
+        Assert.Equal("taskSlider: fill 0.00", HostRun.Line(s[0], "taskSlider"));
+        Assert.Null(HostRun.Line(s[0], "resultTxt"));
+        Assert.Equal("resultTxt: \"挑战成功\"", HostRun.Line(s[1], "resultTxt"));
+        Assert.Equal("killNumTxt: \"2\"", HostRun.Line(s[1], "killNumTxt"));
+    }
+
+    [Fact]
     public void RunningOutOfTimeFailsAndRestartPutsEverythingBack()
     {
         string save = HostRun.PlayedSave(("maxPasstLevelKey", "2"));
