@@ -70,6 +70,14 @@ public class LevelTests
     }
 
     [Fact]
+    public void TheTurretTurnsToTheNearestTankWithinFive()
+    {
+        string s = HostRun.Screens(HostRun.Run(HostRun.PlayedSave(), "click playBt", "wait 1", "key W 4", "key D 0.5", "wait 0.6", "hold fire 0.1", "wait 1", "show"))[0];
+        Assert.Contains("tank 10000 hp 100/100 at (1.50, 0.00, 12.00)", s);
+        Assert.Contains("tank 2001 hp 20/30", s);
+    }
+
+    [Fact]
     public void AWallBreaksAfterThreeHitsAndGrassFades()
     {
         string[] s = HostRun.Screens(HostRun.Run(HostRun.PlayedSave(), new[] { "click playBt", "wait 1" }.Concat(Shots(2, "484 549")).Append("show")
