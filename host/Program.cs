@@ -256,13 +256,15 @@ public static class Program
     /// </summary>
     static GameObject Topmost(string name, Func<GameObject, bool> test)
     {
+        Func<GameObject, bool> named = g => g.name == name;
         int slash = name.LastIndexOf('/');
-        int index = 0;
-        GameObject parent = slash > 0 && int.TryParse(name.Substring(slash + 1), out index)
-            ? Active().Select(a => a.go).LastOrDefault(g => g.name == name.Substring(0, slash)) : null;
-        GameObject found = parent != null && index < parent.transform.childCount && test(parent.transform.GetChild(index).gameObject)
-            ? parent.transform.GetChild(index).gameObject
-            : Active().Select(a => a.go).LastOrDefault(g => g.name == name && test(g));
+        if (slash > 0 && int.TryParse(name.Substring(slash + 1), out int index))
+        {
+            string parent = name.Substring(0, slash);
+            named = g => g.transform.parent != null && g.transform.parent.name == parent
+                && index < g.transform.parent.childCount && g.transform.parent.GetChild(index) == g.transform;
+        }
+        GameObject found = Active().Select(a => a.go).LastOrDefault(g => named(g) && test(g));
         if (found == null)
         {
             Console.WriteLine("no active object: " + name);

@@ -408,7 +408,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>Loads at the end of the frame; an unregistered name logs an error.</summary>
+        /// <summary>Loads after one whole frame (EngineHost.RequestScene); an unregistered name logs an error.</summary>
         public static void LoadSceneAsync(string sceneName)
         {
             EngineHost.RequestScene(sceneName);

@@ -163,7 +163,7 @@ namespace UnityEngine
 
         static void CopyValue(Type type, Func<object> get, Func<object> current, Action<object> set, Dictionary<Object, Object> map)
         {
-            if (IsEvent(type))
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type))
             {
                 if (current() == null && !type.IsAbstract)
                 {
@@ -174,18 +174,6 @@ namespace UnityEngine
             {
                 set(Remap(get(), map));
             }
-        }
-
-        static bool IsEvent(Type type)
-        {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                if (t.Namespace == "UnityEngine.Events" && t.Name.StartsWith("UnityEvent"))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>What Unity's serializer keeps: plain values, engine objects, and arrays or lists of them.</summary>
