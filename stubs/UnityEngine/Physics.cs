@@ -33,7 +33,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<Collider> Live() =>
-            EngineHost.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled);
+            Object.FindObjectsOfType<Collider>().Where(c => c.enabled);
 
         static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
@@ -90,7 +90,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (Rigidbody rb in EngineHost.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody>().ToArray())
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
                 rb.transform.position += rb.velocity * Time.deltaTime;
             }
