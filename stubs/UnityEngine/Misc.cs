@@ -12,8 +12,7 @@ namespace UnityEngine
 
         /// <summary>The first active, enabled camera tagged MainCamera.</summary>
         public static Camera main =>
-            EngineHost.objects.Where(o => o.tag == "MainCamera" && o.activeInHierarchy)
-                .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            GameObject.FindGameObjectsWithTag("MainCamera").Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
         public float fieldOfView { get; set; } = 60;
 
