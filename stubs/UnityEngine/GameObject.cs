@@ -80,17 +80,7 @@ namespace UnityEngine
             return list;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components)
-            {
-                if (c is T t)
-                {
-                    return t;
-                }
-            }
-            return default;
-        }
+        public T GetComponent<T>() => GetComponent(typeof(T)) is T t ? t : default;
 
         internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
