@@ -26,6 +26,14 @@ public static class HostRun
         return NewSave(keys.Append(("isGuidanceKey", "false")).ToArray());
     }
 
+    /// <summary>
+    /// What the save folder holds under that key.
+    /// </summary>
+    public static string Saved(string save, string key)
+    {
+        return File.ReadAllText(Path.Combine(save, key + ".json")).Trim();
+    }
+
     public static string Run(string save, params string[] commands)
     {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --save \"" + save + "\"")

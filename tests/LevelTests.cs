@@ -22,11 +22,6 @@ public class LevelTests
         return screen.Split('\n').Count(l => l.Trim().StartsWith(start));
     }
 
-    static string Saved(string save, string key)
-    {
-        return File.ReadAllText(Path.Combine(save, key + ".json")).Trim();
-    }
-
     [Fact]
     public void LoadingShowsTheSkinThenTheLevelStartsWithItsTanksBarsAndTask()
     {
@@ -100,10 +95,10 @@ public class LevelTests
         Assert.Equal(3, Count(s[0], "fill: sprite UI/star"));
         Assert.Equal("cardIcon: sprite card/card1", HostRun.Line(s[0], "cardIcon"));
         Assert.Equal("cardTxt: \"1\"", HostRun.Line(s[0], "cardTxt"));
-        Assert.Equal("10", Saved(save, "coinCountKey"));
-        Assert.Equal("{\"1\":3}", Saved(save, "startOfLevelDicKey"));
-        Assert.Equal("{\"1\":1}", Saved(save, "numOfCardDicKey"));
-        Assert.Equal("1", Saved(save, "maxPasstLevelKey"));
+        Assert.Equal("10", HostRun.Saved(save, "coinCountKey"));
+        Assert.Equal("{\"1\":3}", HostRun.Saved(save, "startOfLevelDicKey"));
+        Assert.Equal("{\"1\":1}", HostRun.Saved(save, "numOfCardDicKey"));
+        Assert.Equal("1", HostRun.Saved(save, "maxPasstLevelKey"));
         Assert.Equal("taskTxt: \"击指定目标\"", HostRun.Line(s[1], "taskTxt"));
         Assert.Equal("taskNumTxt: \"2001\"", HostRun.Line(s[1], "taskNumTxt"));
     }
@@ -128,7 +123,7 @@ public class LevelTests
         string[] s = HostRun.Screens(HostRun.Run(save, WinLevel1.Take(2).Append("wait 25").Concat(WinLevel1.Skip(2)).Append("show").ToArray()));
         Assert.Equal("timeTxt: \"00:35\"", HostRun.Line(s[0], "timeTxt"));
         Assert.Equal(2, Count(s[0], "fill: sprite UI/star"));
-        Assert.Equal("{\"1\":3}", Saved(save, "startOfLevelDicKey"));
+        Assert.Equal("{\"1\":3}", HostRun.Saved(save, "startOfLevelDicKey"));
     }
 
     [Fact]

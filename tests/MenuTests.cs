@@ -24,7 +24,7 @@ public class MenuTests
 
         s = HostRun.Screens(HostRun.Run(save, "swipe slide 200", "show", "swipe slide 200"));
         Assert.Equal("tank_3", Centre(s[0]));
-        Assert.Equal("2101", File.ReadAllText(Path.Combine(save, "currentTankSkinIDKey.json")).Trim());
+        Assert.Equal("2101", HostRun.Saved(save, "currentTankSkinIDKey"));
     }
 
     [Fact]
@@ -65,7 +65,7 @@ public class MenuTests
         Assert.Equal("languageItem(Clone): sprite UI/yellowToggle [button]", HostRun.Line(s[0], "languageItem(Clone)"));
         Assert.Equal("languageItem: sprite UI/blueBt [button]", HostRun.Line(s[0], "languageItem"));
         Assert.Equal("operateText: \"Right hand\"", HostRun.Line(s[1], "operateText"));
-        Assert.Equal("\"English\"", File.ReadAllText(Path.Combine(save, "currentLanguageKey.json")).Trim());
+        Assert.Equal("\"English\"", HostRun.Saved(save, "currentLanguageKey"));
     }
 
     [Fact]
@@ -94,12 +94,12 @@ public class MenuTests
         Assert.Equal("num: \"100\"", HostRun.Line(s[0], "num"));
         Assert.Equal("num: \"100<color=#63E820FF>+10</color>\"", HostRun.Line(s[1], "num"));
         Assert.Equal("num: \"110\"", HostRun.Line(s[2], "num"));
-        Assert.Equal("{\"1\":2}", File.ReadAllText(Path.Combine(save, "tankLevelDicKey.json")).Trim());
+        Assert.Equal("{\"1\":2}", HostRun.Saved(save, "tankLevelDicKey"));
 
         save = HostRun.NewSave(("tankLevelDicKey", "{\"1\":3}"));
         s = HostRun.Screens(HostRun.Run(save, "click skinBt", "click upgradeBt", "click upgradeBt", "show"));
         Assert.Equal("tank_1: sprite TankSkin/tank_1_lv2_skin3", HostRun.Line(s[0], "tank_1"));
-        Assert.Equal("1203", File.ReadAllText(Path.Combine(save, "currentTankSkinIDKey.json")).Trim());
+        Assert.Equal("1203", HostRun.Saved(save, "currentTankSkinIDKey"));
         Assert.Null(HostRun.Line(HostRun.Screens(HostRun.Run(HostRun.NewSave(("tankLevelDicKey", "{\"1\":10}")), "click skinBt", "show"))[0], "upgradeBt"));
     }
 
@@ -111,7 +111,7 @@ public class MenuTests
             "click setttingBt", "show", "click backBt", "click backBt", "show"));
         Assert.Equal("choiceImg: sprite UI/choice", HostRun.Line(s[0], "choiceImg"));
         Assert.True(s[0].IndexOf("choiceImg") < s[0].IndexOf("color2"));
-        Assert.Equal("1101", File.ReadAllText(Path.Combine(save, "currentTankSkinIDKey.json")).Trim());
+        Assert.Equal("1101", HostRun.Saved(save, "currentTankSkinIDKey"));
         Assert.NotNull(HostRun.Line(s[1], "lockImg"));
         Assert.NotNull(HostRun.Line(s[2], "qualityText"));
         Assert.Equal("tank_1: sprite TankSkin/tank_1_lv1_skin1", HostRun.Line(s[3], "tank_1"));

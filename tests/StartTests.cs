@@ -16,7 +16,7 @@ public class StartTests
         Assert.Contains("audio: Audio/BackgroundMusic playing", s[0]);
         Assert.Equal("tipTxt: \"敬请期待\"", HostRun.Line(s[1].Substring(s[1].IndexOf("menueBt")), "tipTxt"));
         Assert.DoesNotContain("敬请期待", s[2]);
-        Assert.Equal("1103", File.ReadAllText(Path.Combine(save, "currentTankSkinIDKey.json")).Trim());
+        Assert.Equal("1103", HostRun.Saved(save, "currentTankSkinIDKey"));
     }
 
     [Fact]

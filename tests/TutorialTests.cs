@@ -28,7 +28,7 @@ public class TutorialTests
         Assert.Equal("tipTxt: \"用技能杀死敌人\"", Tip(s[5]));
         Assert.Contains("tank 1002 hp 15/15 at (6.00, 0.00, 15.00)", s[5]);
         Assert.Equal("tipTxt: \"新手引导结束\"", Tip(s[6]));
-        Assert.Equal("false", File.ReadAllText(Path.Combine(save, "isGuidanceKey.json")).Trim());
+        Assert.Equal("false", HostRun.Saved(save, "isGuidanceKey"));
 
         string next = HostRun.Screens(HostRun.Run(save, "click playBt", "wait 1", "show"))[0];
         Assert.Null(Tip(next));
