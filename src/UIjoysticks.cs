@@ -338,6 +338,7 @@ public class UIjoysticks : MonoBehaviour
                 rect.anchorMin = new Vector2(0, 0.5f);
                 break;
         }      
+        initPosition = btShow.position;//移动后的初始位置
         
     }
 

@@ -40,7 +40,8 @@ public class TutorialTests
     {
         string[] s = HostRun.Screens(HostRun.Run(HostRun.PlayedSave(), "click playBt", "wait 1", "key W 3", "press btShow", "drag btShow -50 50", "show",
             "release btShow", "wait 0.15", "show", "wait 1.5", "press btShow", "show", "release btShow", "click pauseBt", "click restartBt", "wait 1",
-            "press btShow", "show"));
+            "press btShow", "show", "release btShow", "click pauseBt", "click settingBt", "click operateLeftBt", "click backBt", "show",
+            "click restartBt", "wait 1", "press btShow", "drag btShow 60 0", "show", "release btShow", "wait 0.15", "show"));
         Assert.Contains("object shanxing", s[0]);
         Assert.Equal("zone: sprite skill/zone", HostRun.Line(s[0], "zone"));
         Assert.Equal("btMove: sprite skill/knob", HostRun.Line(s[0], "btMove"));
@@ -52,6 +53,14 @@ public class TutorialTests
         Assert.Equal("btShadow", HostRun.Line(s[2], "btShadow"));
         Assert.Null(HostRun.Line(s[2], "zone"));
         Assert.Equal("zone: sprite skill/zone", HostRun.Line(s[3], "zone"));
+        Assert.Contains("btShow: sprite skill/弹幕扫射 at (1024, 467)", s[3]);
+        // Left hand, switched during the level, then read back on the restart: the knob follows the finger from the left centre.
+        Assert.Contains("btShow: sprite skill/弹幕扫射 at (256, 467)", s[4]);
+        Assert.Contains("zone: sprite skill/zone at (256, 467)", s[5]);
+        Assert.Contains("btMove: sprite skill/knob at (316, 467)", s[5]);
+        bullets = s[6].Split('\n').Where(l => l.StartsWith("object bulletPaodan")).ToArray();
+        Assert.Equal(10, bullets.Length);
+        Assert.All(bullets, b => Assert.DoesNotContain("at (-", b));
     }
 
     [Fact]

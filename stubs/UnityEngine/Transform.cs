@@ -29,8 +29,8 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTf == null ? localPosition : parentTf.TransformPoint(localPosition); }
-            set { localPosition = parentTf == null ? value : parentTf.InverseTransformPoint(value); }
+            get { return parentTf == null ? localPosition : parentTf.TransformPoint(localPosition + AnchorShift); }
+            set { localPosition = parentTf == null ? value : parentTf.InverseTransformPoint(value) - AnchorShift; }
         }
 
         public Quaternion rotation
@@ -119,6 +119,9 @@ namespace UnityEngine
             parent?.children.Add(this);
         }
 
+        /// <summary>How far the anchor places this object from its parent's centre; none but for a RectTransform.</summary>
+        internal virtual Vector3 AnchorShift => Vector3.zero;
+
         internal virtual Vector3 TransformPoint(Vector3 v)
         {
             Vector3 p = localPosition + localRotation * Mul(localScale, v);
@@ -143,7 +146,10 @@ namespace UnityEngine
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
     }
 
-    /// <summary>A UI object's transform: positions are screen pixels, a world position is the sum of anchored positions up the chain.</summary>
+    /// <summary>
+    /// A UI object's transform: positions are screen pixels, a world position is the sum of anchored positions up the chain,
+    /// each taken from the object's anchor point within its parent's rect (sizeDelta, pivot at the centre).
+    /// </summary>
     public sealed class RectTransform : Transform
     {
         internal RectTransform()
@@ -172,14 +178,17 @@ namespace UnityEngine
 
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 
+        internal override Vector3 AnchorShift => parentTf is RectTransform p
+            ? Mul((Vector3)anchorMin + anchorMax - Vector3.one, p.sizeDelta) * 0.5f : Vector3.zero;
+
         internal override Vector3 TransformPoint(Vector3 v)
         {
-            Vector3 p = localPosition + v;
+            Vector3 p = localPosition + AnchorShift + v;
             return parentTf == null ? p : parentTf.TransformPoint(p);
         }
 
         internal override Vector3 InverseTransformPoint(Vector3 w) =>
-            (parentTf == null ? w : parentTf.InverseTransformPoint(w)) - localPosition;
+            (parentTf == null ? w : parentTf.InverseTransformPoint(w)) - localPosition - AnchorShift;
 
         internal override void CopyLocal(Transform from)
         {
