@@ -17,6 +17,8 @@ public class Fps : MonoBehaviour {
         if (instace != null)
         {
             Destroy(gameObject);
+            // Destroy waits for the end of the frame; this copy must not update before then.
+            enabled = false;
             return;
         }
         instace = this;

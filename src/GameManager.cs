@@ -8,6 +8,8 @@ using UniRx;
 
 using System;
 
+using System.Globalization;
+
 //------------------------------游戏主控制器
 /// <summary>
 /// 管理器
@@ -207,7 +209,7 @@ public class GameManager : MonoSingleton<GameManager>
         _taskInfoFinish.id = int.Parse(_taskInfoData.id);
         _taskInfoFinish.taskType = (TaskType)(int.Parse(_taskInfoData.taskType));
         _taskInfoFinish.killNum = int.Parse(_taskInfoData.killNum);
-        _taskInfoFinish.time = float.Parse(_taskInfoData.time);
+        _taskInfoFinish.time = float.Parse(_taskInfoData.time, CultureInfo.InvariantCulture);
         // "a|b" becomes ["a","b"]. An empty cell gives a one-element list holding "".
         var idArray = _taskInfoData.tragetId.Split('|');
         _taskInfoFinish.tragetId = new List<string>();
@@ -218,7 +220,7 @@ public class GameManager : MonoSingleton<GameManager>
         foreach (var item in idArray2)
             _taskInfoFinish.bossId.Add(item);
         // star1 is parsed as a float, while star2 and star3 are ints.
-        _taskInfoFinish.star1 = float.Parse(_taskInfoData.star1);
+        _taskInfoFinish.star1 = float.Parse(_taskInfoData.star1, CultureInfo.InvariantCulture);
         _taskInfoFinish.star2 = int.Parse(_taskInfoData.star2);
         _taskInfoFinish.star3 = int.Parse(_taskInfoData.star3);
         Debug.Log(_taskInfoFinish);

@@ -18,6 +18,7 @@ public class GamePanel : TTUIPage {
     Text timmingTxt;
     Image taskSlider;
     float timingSec;
+    IDisposable gameTimeSubscription;
 
     public GamePanel() : base(UIType.Normal, UIMode.NoNeedBack, UICollider.WithBg) {
         uiPath = "UIPanel/GamePanel";
@@ -35,7 +36,7 @@ public class GamePanel : TTUIPage {
         // Countdown on each gameTime tick: remaining = (int)(timingSec - x), shown as m:ss.
         // Example: timingSec 90, x 15.4 gives 74, shown as "1:14". Once x passes timingSec,
         // gameOverEvent(false) is raised on every such tick.
-        GameCtrl.gameTime.Subscribe(x => {
+        gameTimeSubscription = GameCtrl.gameTime.Subscribe(x => {
             // Unity's null check skips ticks that arrive after the Text object is destroyed.
             if (timmingTxt == null) { return; }
             // Only missions with a positive time limit count down; timingSec stays 0 until the
@@ -109,9 +110,10 @@ public class GamePanel : TTUIPage {
     }
 
     /// <summary>
-    /// Removes the listener added in Awake so the event stops calling this page once it is gone.
+    /// Removes the listener and the subscription added in Awake so they stop calling this page once it is gone.
     /// </summary>
     public override void UIOnDestroy() {
         GameEvent.onTaskInfoChanged.RemoveListener(OnTaskUpdate);
+        gameTimeSubscription.Dispose();
     }
 }

@@ -21,6 +21,8 @@ public class TextInfo : MonoBehaviour {
 public class MyText : Text {
 
     TextInfo _textInfo;
+    IDisposable fontSubscription;
+    IDisposable textSubscription;
     private TextInfo textInfo {
         get {
             if (_textInfo == null) {
@@ -37,19 +39,24 @@ public class MyText : Text {
         }
 
         SetFont(GameManager.currentLanguage.Value);
-        GameManager.currentLanguage.Subscribe(x => {
-            // These subscriptions are never disposed; Unity's null check skips texts already
-            // destroyed.
+        fontSubscription = GameManager.currentLanguage.Subscribe(x => {
+            // Both subscriptions are disposed in OnDestroy.
             if (this != null) {
                 SetFont(x);
             }
         });
 
-        GameManager.currentLanguage.Subscribe(x => {
+        textSubscription = GameManager.currentLanguage.Subscribe(x => {
             if (this != null) {
                 ShowText();
             }
         });
+    }
+
+    void OnDestroy() {
+        // Start may have returned before subscribing, or never run.
+        fontSubscription?.Dispose();
+        textSubscription?.Dispose();
     }
 
     void SetFont(Language lg) {

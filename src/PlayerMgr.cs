@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Process-wide holder of saved player progress. Every persisted field is written back through Easy
@@ -264,11 +265,11 @@ public class PlayerMgr: Singleton<PlayerMgr>
         {
 			case SkillType.PointShooting:
 				PointShootingSkill skillInfo = Singleton<PlayerMgr>.Instance.GetPointShootingSkillInfo();
-				totalSkillEnergyValue = float.Parse(skillInfo.energyValue);
+				totalSkillEnergyValue = float.Parse(skillInfo.energyValue, CultureInfo.InvariantCulture);
 				break;
 			case SkillType.SanShe:
 				SanSheSkill skill = Singleton<PlayerMgr>.Instance.GetSanSheSkillInfo();
-				totalSkillEnergyValue = float.Parse(skill.energyValue);
+				totalSkillEnergyValue = float.Parse(skill.energyValue, CultureInfo.InvariantCulture);
 				
 				break;
         }

@@ -19,6 +19,11 @@ public class RTTest : MonoBehaviour {
 
     }
 	
+    void OnDestroy () {
+        // The texture is made here, so it goes with this component.
+        Destroy(rtt);
+    }
+
 	// Update is called once per frame
 	void Update () {
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Manages firing for all tanks: single shots, and the spread and focused-fire skills that run as
@@ -33,9 +34,8 @@ public class SKillMgr:Singleton<SKillMgr> {
         o.GetComponent<Rigidbody>().velocity = Vector3.zero;
         o.transform.eulerAngles = Vector3.zero;
         o.transform.localScale = Vector3.one*0.2f;
-        // The second argument is travel time: range divided by speed. This uses the player tank's
-        // bulletSpeed as the divisor even when another tank fires.
-        o.GetComponent<Bullet>().Init(tank.bulletSpeed, tank.bulletRange/MonoSingleton<GameManager>.Instance.PlayerTank.bulletSpeed ,tank.paota.forward, tank,tank.attack,SkillType.None);
+        // The second argument is travel time: the firing tank's range divided by its speed.
+        o.GetComponent<Bullet>().Init(tank.bulletSpeed, tank.bulletRange/tank.bulletSpeed ,tank.paota.forward, tank,tank.attack,SkillType.None);
         FireEffect(effectTime, tank);
     }
 
@@ -75,9 +75,9 @@ public class SKillMgr:Singleton<SKillMgr> {
         //夹角
         int angle = int.Parse(info.angleRange);
         //子弹射击速度
-        float speed = float.Parse(info.bulletSpeed);
+        float speed = float.Parse(info.bulletSpeed, CultureInfo.InvariantCulture);
         //最大攻击范围
-        float attackRange = float.Parse(info.attackRange);
+        float attackRange = float.Parse(info.attackRange, CultureInfo.InvariantCulture);
         //轮数
         int round = int.Parse(info.onceRound);
         //每发子弹的攻击力
@@ -130,13 +130,13 @@ public class SKillMgr:Singleton<SKillMgr> {
         //每轮发射的子弹数量
         int _oneRoundBullet = int.Parse(info.oneRoundBullet);
         //每打一发子弹增加的攻击倍数
-        float addper = float.Parse(info.attackAddPer)/100f;
+        float addper = float.Parse(info.attackAddPer, CultureInfo.InvariantCulture)/100f;
         //子弹射击速度
-        float speed = float.Parse(info.bulletSpeed);
+        float speed = float.Parse(info.bulletSpeed, CultureInfo.InvariantCulture);
         //最大攻击范围
-        float attackRange = float.Parse(info.attackRange);
+        float attackRange = float.Parse(info.attackRange, CultureInfo.InvariantCulture);
         //基础攻击力
-        float attack = float.Parse(info.attackEveBullet);
+        float attack = float.Parse(info.attackEveBullet, CultureInfo.InvariantCulture);
 
         // The bullets are fired 0.1 s apart, and progress is reported after each one.
         for (int i = 0; i < _oneRoundBullet; i++)

@@ -59,17 +59,25 @@ public class ScoreMgr : Singleton<ScoreMgr> {
 			}
 		}
 
-		// Counts every tank death, not only AI ones, and assumes taskInfoCurrent is not null.
-		MonoSingleton<GameManager>.Instance.taskInfoCurrent.killNum++;
+		// Counts the deaths of the other side only; the player's own death ends the level as lost.
+		if(tank.tankType != TankType.player)
+		{
+			MonoSingleton<GameManager>.Instance.taskInfoCurrent.killNum++;
+		}
 
 		//广播当前任务的信息
 		GameEvent.onTaskInfoChanged.Invoke(MonoSingleton<GameManager>.Instance.taskInfoCurrent);
+
+		// With no task set there is nothing to complete.
+		if(MonoSingleton<GameManager>.Instance.taskInfo == null)
+		{
+			return;
+		}
 
 		//判断当前任务是否完成了
 		bool isPass = true;
 
 		TaskInfoCurrent currentInfo = MonoSingleton<GameManager>.Instance.taskInfoCurrent;
-		// Read with no null check, although the block above allows taskInfo to be null.
 		switch(MonoSingleton<GameManager>.Instance.taskInfo.taskType)
 		{
 			case TaskType.killBoss:

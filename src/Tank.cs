@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;
+using System.Globalization;
 
 /// <summary>
 /// 当前坦克
@@ -198,14 +199,14 @@ public class Tank : MonoBehaviour
             // fullHp and attack are parsed as integers, so decimal text throws here.
             fullHp = int.Parse(aiData.fullHp);
             attack = int.Parse(aiData.attack);
-            moveSpeed = float.Parse(aiData.zhunjiSpeed);
-            xunluoSpeed = float.Parse(aiData.xunluoSpeed);
-            attackSpeed = float.Parse(aiData.attackSpeed);
-            bulletSpeed = float.Parse(aiData.bulletSpeed);
-            bulletRange = float.Parse(aiData.bulletRange);
-            attackRange = float.Parse(aiData.attackRange);
-            viewRange = float.Parse(aiData.viewRange);
-            viewAngle = float.Parse(aiData.viewAngle);
+            moveSpeed = float.Parse(aiData.zhunjiSpeed, CultureInfo.InvariantCulture);
+            xunluoSpeed = float.Parse(aiData.xunluoSpeed, CultureInfo.InvariantCulture);
+            attackSpeed = float.Parse(aiData.attackSpeed, CultureInfo.InvariantCulture);
+            bulletSpeed = float.Parse(aiData.bulletSpeed, CultureInfo.InvariantCulture);
+            bulletRange = float.Parse(aiData.bulletRange, CultureInfo.InvariantCulture);
+            attackRange = float.Parse(aiData.attackRange, CultureInfo.InvariantCulture);
+            viewRange = float.Parse(aiData.viewRange, CultureInfo.InvariantCulture);
+            viewAngle = float.Parse(aiData.viewAngle, CultureInfo.InvariantCulture);
         }
         catch (System.Exception)
         {
@@ -259,16 +260,16 @@ public class Tank : MonoBehaviour
 
         // Upgrade bonuses are percentages. Skin hp 100 with upgrade hp 20 gives 100 * (1 + 20/100)
         // = 120. Only hp, attack, moveSpeed and bulletRange get a bonus.
-        fullHp = int.Parse(skinData.fullHp) * (1 + float.Parse(tankUpgradeData.hp) / 100);
+        fullHp = int.Parse(skinData.fullHp) * (1 + float.Parse(tankUpgradeData.hp, CultureInfo.InvariantCulture) / 100);
         //攻击力= 皮肤表中攻击力 * （1+等级表中的攻击力加成）
-        attack = int.Parse(skinData.attack) * (1 + float.Parse(tankUpgradeData.attack) / 100);
-        moveSpeed = float.Parse(skinData.moveSpeed) * (1 + float.Parse(tankUpgradeData.moveSpeed) / 100);
-        attackSpeed = float.Parse(skinData.attackSpeed);
-        bulletSpeed = float.Parse(skinData.bulletSpeed);
-        bulletRange = float.Parse(skinData.bulletRange) * (1 + float.Parse(tankUpgradeData.shootRange) / 100);
-        attackRange = float.Parse(skinData.attackRange);
+        attack = int.Parse(skinData.attack) * (1 + float.Parse(tankUpgradeData.attack, CultureInfo.InvariantCulture) / 100);
+        moveSpeed = float.Parse(skinData.moveSpeed, CultureInfo.InvariantCulture) * (1 + float.Parse(tankUpgradeData.moveSpeed, CultureInfo.InvariantCulture) / 100);
+        attackSpeed = float.Parse(skinData.attackSpeed, CultureInfo.InvariantCulture);
+        bulletSpeed = float.Parse(skinData.bulletSpeed, CultureInfo.InvariantCulture);
+        bulletRange = float.Parse(skinData.bulletRange, CultureInfo.InvariantCulture) * (1 + float.Parse(tankUpgradeData.shootRange, CultureInfo.InvariantCulture) / 100);
+        attackRange = float.Parse(skinData.attackRange, CultureInfo.InvariantCulture);
         bulletNum = int.Parse(skinData.bulletNum);
-        bulletTime = float.Parse(skinData.bulletTime);
+        bulletTime = float.Parse(skinData.bulletTime, CultureInfo.InvariantCulture);
           
             bulletType = (BulletType)int.Parse(skinData.bulletType);
         shootBulletNumOnce=int.Parse(skinData.shootBulletNumOnce);
@@ -352,7 +353,7 @@ public class Tank : MonoBehaviour
         // addNum is negative for shots. Once ammo reaches zero, the full clip returns after
         // bulletTime seconds: with bulletNum 5 and bulletTime 2, the fifth shot leaves 0 and 2 s
         // later it is 5.
-        if (currentBulletNum.Value <= 0)
+        if (currentBulletNum != null && currentBulletNum.Value <= 0)
         {
 			UniRx.Observable.Timer(System.TimeSpan.FromSeconds(bulletTime))
              .Subscribe(_ =>

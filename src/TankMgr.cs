@@ -79,6 +79,6 @@ public class TankMgr :Singleton<TankMgr>{
         // on next access.
         _tankDic = null;
         
-        GameEvent.loadScenesEvent.AddListener(OnLoadScenes);
+        GameEvent.loadScenesEvent.RemoveListener(OnLoadScenes);
     }
 }

@@ -126,7 +126,7 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
                 c =Color.cyan;
                 break;
             case TankSKinColor.purple:
-                c = Color.grey;
+                c = new Color(0.5f, 0, 0.5f);
                 break;
             case TankSKinColor.pink:
                 c = new Color(1, 0.11f, 0.6f);

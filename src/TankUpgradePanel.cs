@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using HW.UI;
+using System.Globalization;
 
 /// <summary>
 /// Carousel of three tanks. Model ids run 1..3 and tankIconBar child (id - 1) is the centre tile,
@@ -157,6 +158,7 @@ public class TankUpgradePanel : TTUIPage
         // actually current.
         selectModleIndex = PlayerMgr.GetCurrentSkinId() / 1000; //当前皮肤
         colorId = PlayerMgr.GetCurrentSkinColorId(selectModleIndex);
+        ShowPropertyNum();
         ShowTank();
         ShowTankIcon();
         ShowTankSkinColor();
@@ -351,19 +353,19 @@ public class TankUpgradePanel : TTUIPage
                         {
                             // Shown value = skin base * (1 + level percent / 100). With base 500:
                             // 20 gives 600 and 30 gives 650, shown as "600+50".
-                            float f1 = int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNow.hp) / 100));
-                            float f2 = int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNext.hp) / 100));
+                            float f1 = int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNow.hp, CultureInfo.InvariantCulture) / 100));
+                            float f2 = int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNext.hp, CultureInfo.InvariantCulture) / 100));
                             _txt1.text = $"{System.Math.Round(f1, 2)}<color=#63E820FF>+{System.Math.Round(f2 - f1, 2)}</color>";
                         }
                         else
                         {
-                            _txt1.text = (int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNow.hp) / 100))).ToString();
+                            _txt1.text = (int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNow.hp, CultureInfo.InvariantCulture) / 100))).ToString();
                         }
 
                     }
                     else
                     {
-                        _txt1.text = (int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNow.hp) / 100))).ToString();
+                        _txt1.text = (int.Parse(skinData.fullHp) * (1 + (float.Parse(upgNow.hp, CultureInfo.InvariantCulture) / 100))).ToString();
                     }
                     break;
                 case 1:
@@ -371,19 +373,19 @@ public class TankUpgradePanel : TTUIPage
                     {
                         if (upgNow.moveSpeed != upgNext.moveSpeed)
                         {
-                            float f1 = int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNow.moveSpeed) / 100));
-                            float f2 = int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNext.moveSpeed) / 100));
+                            float f1 = int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNow.moveSpeed, CultureInfo.InvariantCulture) / 100));
+                            float f2 = int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNext.moveSpeed, CultureInfo.InvariantCulture) / 100));
                             _txt1.text = $"{System.Math.Round(f1, 2)}<color=#63E820FF>+{System.Math.Round(f2 - f1, 2)}</color>";
                         }
                         else
                         {
-                            _txt1.text = (int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNow.moveSpeed) / 100))).ToString();
+                            _txt1.text = (int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNow.moveSpeed, CultureInfo.InvariantCulture) / 100))).ToString();
                         }
 
                     }
                     else
                     {
-                        _txt1.text = (int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNow.moveSpeed) / 100))).ToString();
+                        _txt1.text = (int.Parse(skinData.moveSpeed) * (1 + (float.Parse(upgNow.moveSpeed, CultureInfo.InvariantCulture) / 100))).ToString();
                     }
                     break;
                 case 2:
@@ -391,19 +393,19 @@ public class TankUpgradePanel : TTUIPage
                     {
                         if (upgNow.attack != upgNext.attack)
                         {
-                            float f1 = int.Parse(skinData.attack) * (1 + (float.Parse(upgNow.attack) / 100));
-                            float f2 = int.Parse(skinData.attack) * (1 + (float.Parse(upgNext.attack) / 100));
+                            float f1 = int.Parse(skinData.attack) * (1 + (float.Parse(upgNow.attack, CultureInfo.InvariantCulture) / 100));
+                            float f2 = int.Parse(skinData.attack) * (1 + (float.Parse(upgNext.attack, CultureInfo.InvariantCulture) / 100));
                             _txt1.text = $"{System.Math.Round(f1, 2)}<color=#63E820FF>+{System.Math.Round(f2 - f1, 2)}</color>";
                         }
                         else
                         {
-                            _txt1.text = (int.Parse(skinData.attack) * (1 + (float.Parse(upgNow.attack) / 100))).ToString();
+                            _txt1.text = (int.Parse(skinData.attack) * (1 + (float.Parse(upgNow.attack, CultureInfo.InvariantCulture) / 100))).ToString();
                         }
 
                     }
                     else
                     {
-                        _txt1.text = (int.Parse(skinData.attack) * (1 + (float.Parse(upgNow.attack) / 100))).ToString();
+                        _txt1.text = (int.Parse(skinData.attack) * (1 + (float.Parse(upgNow.attack, CultureInfo.InvariantCulture) / 100))).ToString();
                     }
                     break;
                 case 3:
@@ -411,19 +413,19 @@ public class TankUpgradePanel : TTUIPage
                     {
                         if (upgNow.shootRange != upgNext.shootRange)
                         {
-                            float f1 = int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNow.shootRange) / 100));
-                            float f2 = int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNext.shootRange) / 100));
+                            float f1 = int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNow.shootRange, CultureInfo.InvariantCulture) / 100));
+                            float f2 = int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNext.shootRange, CultureInfo.InvariantCulture) / 100));
                             _txt1.text = $"{System.Math.Round(f1, 2)}<color=#63E820FF>+{System.Math.Round(f2 - f1, 2)}</color>";
                         }
                         else
                         {
-                            _txt1.text = (int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNow.shootRange) / 100))).ToString();
+                            _txt1.text = (int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNow.shootRange, CultureInfo.InvariantCulture) / 100))).ToString();
                         }
 
                     }
                     else
                     {
-                        _txt1.text = (int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNow.shootRange) / 100))).ToString();
+                        _txt1.text = (int.Parse(skinData.bulletRange) * (1 + (float.Parse(upgNow.shootRange, CultureInfo.InvariantCulture) / 100))).ToString();
                     }
                     break;
             }
@@ -557,8 +559,8 @@ public class TankUpgradePanel : TTUIPage
             tankIconBar.GetChild(GetTankIndex(selectModleIndex - 1)).GetComponent<Image>().DOColor(greColor, tweenTime);
         }
 
-        //改变当前皮肤颜色为白色
-        tankIconBar.GetChild(GetTankIndex(currentSeleteId -1)).GetComponent<Image>().DOColor(Color.white, tweenTime);
+        // The new centre turns white when its model is owned, grey otherwise, as in UpdateShadowInNoTween.
+        tankIconBar.GetChild(GetTankIndex(currentSeleteId -1)).GetComponent<Image>().DOColor(PlayerMgr.Instance.IsOwnerTankModle(currentSeleteId) ? Color.white : greColor, tweenTime);
         //改变之前的皮肤为阴影色
         tankIconBar.GetChild(GetTankIndex(currentSeleteId)).GetComponent<Image>().DOColor(greColor, tweenTime);
         tankIconBar.GetChild(GetTankIndex(currentSeleteId -2)).GetComponent<Image>().DOColor(greColor, tweenTime);

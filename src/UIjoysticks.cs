@@ -41,6 +41,8 @@ public class UIjoysticks : MonoBehaviour
 
     Vector3 touchPos;
     private Coroutine skillCoroutine;
+    private IDisposable energySubscription;
+    private IDisposable operateModeSubscription;
 
 
     private void Start()
@@ -74,7 +76,7 @@ public class UIjoysticks : MonoBehaviour
 
         GameEvent.skillProgressEvent.AddListener(ShowSkillProgress);
 
-        Singleton<PlayerMgr>.Instance.skillEnergyValue.Subscribe((xx) =>
+        energySubscription = Singleton<PlayerMgr>.Instance.skillEnergyValue.Subscribe((xx) =>
         {
             if (btShadow == null) return;
 
@@ -94,10 +96,9 @@ public class UIjoysticks : MonoBehaviour
         });
 
 
-        MonoSingleton<GameManager>.Instance.operateMode.Subscribe((OperateMode x) =>
+        // Both subscriptions are disposed in OnDestroy, so they stop with this joystick.
+        operateModeSubscription = MonoSingleton<GameManager>.Instance.operateMode.Subscribe((OperateMode x) =>
         {
-            // The subscription can fire after this object is destroyed, so the transform is
-            // checked before the joystick is moved.
             if (transform!=null)//测试模式会刷新 判定一下
             {
                 SetSkillPos(x);
@@ -149,16 +150,16 @@ public class UIjoysticks : MonoBehaviour
     {
         // Touch is a struct copy, so the last finger is read again for where it is now.
         touch = Input.GetTouch(Input.touchCount - 1);
-        touchPos = touch.position;
-        // Inside the circle the knob follows the touch directly; outside it is placed at the
-        // touch's world point and then pulled back onto the rim.
+        touchPos = HW.UI.TTUIRoot.Instance.uiCamera.ScreenToWorldPoint(touch.position);//得到点击位置的 世界坐标
+        // Inside the circle the knob follows the touch's world point directly; outside it is
+        // placed there and then pulled back onto the rim.
         if (Vector3.Distance(touchPos, initPosition) < r)
         {
             btMove.position = touchPos;
         }
         else
         {
-            Vector3 v3s = HW.UI.TTUIRoot.Instance.uiCamera.ScreenToWorldPoint(touchPos);//得到点击位置的 世界坐标
+            Vector3 v3s = touchPos;
             Vector3 tempDir = ((new Vector3(v3s.x, v3s.y, 0)) - initPosition) / R;//在UI摇杆范围外 方向是点击位置的世界坐标-圆心的世界坐标
 
             btMove.position = v3s;
@@ -346,5 +347,7 @@ public class UIjoysticks : MonoBehaviour
     private void OnDestroy()
     {
         GameEvent.skillProgressEvent.RemoveListener(ShowSkillProgress);
+        energySubscription.Dispose();
+        operateModeSubscription.Dispose();
     }
 }

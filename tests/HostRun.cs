@@ -36,12 +36,24 @@ public static class HostRun
 
     public static string Run(string save, params string[] commands)
     {
+        return RunIn(null, save, commands);
+    }
+
+    /// <summary>
+    /// The same on a machine set to that locale (LC_ALL), or to this machine's own when null.
+    /// </summary>
+    public static string RunIn(string locale, string save, params string[] commands)
+    {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --save \"" + save + "\"")
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
         };
+        if (locale != null)
+        {
+            start.Environment["LC_ALL"] = locale;
+        }
         using Process host = Process.Start(start);
         Task<string> err = host.StandardError.ReadToEndAsync();
         Task<string> output = host.StandardOutput.ReadToEndAsync();

@@ -62,6 +62,10 @@ public class LevelTests
         Assert.Equal(1, Count(s[2], "pip: sprite UI/弹匣空"));
         Assert.Equal(4, Count(s[2], "pip(Clone): sprite UI/弹匣空"));
         Assert.DoesNotContain("object bulletPaodan", s[2]);
+
+        // A decimal comma locale reads the data's 0.5 s cool-down as 0.5 too, so three shots 0.6 s apart kill 2001.
+        string german = HostRun.Screens(HostRun.RunIn("de_DE.UTF-8", HostRun.PlayedSave(), new[] { "click playBt", "wait 1", "key W 3" }.Concat(Shots(3, "640 594")).Append("show").ToArray()))[0];
+        Assert.DoesNotContain("tank 2001", german);
     }
 
     [Fact]

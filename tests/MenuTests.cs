@@ -108,7 +108,7 @@ public class MenuTests
     {
         string save = HostRun.NewSave();
         string[] s = HostRun.Screens(HostRun.Run(save, "click skinBt", "click colorBar/0", "show", "click selectBt", "click rightBt", "wait 0.5", "show",
-            "click setttingBt", "show", "click backBt", "click backBt", "show"));
+            "click setttingBt", "show", "click backBt", "click backBt", "show", "click skinBt", "show"));
         Assert.Equal("choiceImg: sprite UI/choice", HostRun.Line(s[0], "choiceImg"));
         Assert.True(s[0].IndexOf("choiceImg") < s[0].IndexOf("color2"));
         Assert.Equal("1101", HostRun.Saved(save, "currentTankSkinIDKey"));
@@ -116,6 +116,8 @@ public class MenuTests
         Assert.NotNull(HostRun.Line(s[2], "qualityText"));
         Assert.Equal("tank_1: sprite TankSkin/tank_1_lv1_skin1", HostRun.Line(s[3], "tank_1"));
         Assert.Equal("tank_1", Centre(s[3]));
+        // Reopened, the page shows the current model's stats, not those of the model browsed last.
+        Assert.Equal("num: \"100\"", HostRun.Line(s[4], "num"));
     }
 
     [Fact]
