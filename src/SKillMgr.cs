@@ -94,9 +94,9 @@ public class SKillMgr:Singleton<SKillMgr> {
                 o.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 o.transform.eulerAngles = Vector3.zero;
                 o.transform.localScale = Vector3.one * 0.2f;
-                // Bullets fan evenly across the angle, centred on the turret. The maths is integer
-                // maths: with angle 60 and 5 bullets, the yaws are -30, -15, 0, 15 and 30.
-                o.GetComponent<Bullet>().Init(speed, attackRange/speed, Quaternion.Euler(0, -angle / 2 + angle / (_oneRoundBullet - 1) * i, 0) * tank.paota.forward, tank,attack,SkillType.SanShe);
+                // Bullets fan evenly across the angle, centred on the turret: with angle 60 and 5
+                // bullets, the yaws are -30, -15, 0, 15 and 30. A single bullet flies straight ahead.
+                o.GetComponent<Bullet>().Init(speed, attackRange/speed, Quaternion.Euler(0, _oneRoundBullet > 1 ? -angle / 2f + angle / (_oneRoundBullet - 1f) * i : 0, 0) * tank.paota.forward, tank,attack,SkillType.SanShe);
                 FireEffect(effectTime, tank);
             }
             yield return new WaitForSeconds(0.1f);

@@ -148,9 +148,15 @@ public class UIjoysticks : MonoBehaviour
 
     void OnSanSheSkill_Drag()
     {
-        // Touch is a struct copy, so the last finger is read again for where it is now.
-        touch = Input.GetTouch(Input.touchCount - 1);
-        touchPos = HW.UI.TTUIRoot.Instance.uiCamera.ScreenToWorldPoint(touch.position);//得到点击位置的 世界坐标
+        // Touch is a struct copy, so the last finger is read again for where it is now; a mouse
+        // has no touch and is read itself.
+        Vector3 pointerPos = Input.mousePosition;
+        if (Input.touchCount > 0)
+        {
+            touch = Input.GetTouch(Input.touchCount - 1);
+            pointerPos = touch.position;
+        }
+        touchPos = HW.UI.TTUIRoot.Instance.uiCamera.ScreenToWorldPoint(pointerPos);//得到点击位置的 世界坐标
         // Inside the circle the knob follows the touch's world point directly; outside it is
         // placed there and then pulled back onto the rim.
         if (Vector3.Distance(touchPos, initPosition) < r)
@@ -215,12 +221,12 @@ public class UIjoysticks : MonoBehaviour
         shanXingTf.gameObject.SetActive(true);
 
         // With several fingers down, the last touch is taken as the one on the skill button, since
-        // another finger may already be on the move stick.
+        // another finger may already be on the move stick. A mouse press has no touch.
         if (Input.touchCount > 1)
         {
             touch = Input.GetTouch(Input.touchCount - 1);
         }
-        else
+        else if (Input.touchCount == 1)
         {
             touch = Input.GetTouch(0);
         }
