@@ -190,7 +190,7 @@ public class FireController : MonoBehaviour
                         break;
                 }
 
-                Transform t = ExternSpawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game), pName);
+                Transform t = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(pName);
                 t.transform.position = PlayerTank.bulletPos.position;
                 t.transform.rotation = Quaternion.LookRotation(PlayerTank.paota.forward);
                 // The flash is parented to the turret so it moves with it, and it goes back to the

@@ -65,7 +65,7 @@ public class GuidanceWayFind : MonoBehaviour
             {
                 continue;
             }
-            tempCircle = ExternSpawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game), PoolObjName.guidanceCirclePool);
+            tempCircle = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.guidanceCirclePool);
             tempCircle.position = (Vector3)seeker.lastCompletedNodePath[i].position;
             tempCircle.LookAt(aIPath.target);
             tempCircle.SetParent(wayPointBar);

@@ -25,7 +25,7 @@ public class SKillMgr:Singleton<SKillMgr> {
     /// </summary>
     public void ShootOneBullet(Tank tank, PoolObjName bulletName, Vector3 offesetPos, float effectTime = 0.5f)
     {
-        GameObject o=ExternSpawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game), bulletName)
+        GameObject o=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName)
             .gameObject;
         o.transform.position = tank.bulletPos.position + tank.bulletPos.right*offesetPos.x+tank.bulletPos.up*offesetPos.y;
 
@@ -89,7 +89,7 @@ public class SKillMgr:Singleton<SKillMgr> {
         {
             for (int i = 0; i < _oneRoundBullet; i++)
             {
-                GameObject o=ExternSpawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game),bulletName).gameObject;
+                GameObject o=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
                 o.transform.position = tank.bulletPos.position;
                 o.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 o.transform.eulerAngles = Vector3.zero;
@@ -141,7 +141,7 @@ public class SKillMgr:Singleton<SKillMgr> {
         // The bullets are fired 0.1 s apart, and progress is reported after each one.
         for (int i = 0; i < _oneRoundBullet; i++)
         {
-            GameObject bullet=ExternSpawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game), bulletName).gameObject;
+            GameObject bullet=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
             bullet.transform.position = tank.bulletPos.position;
             bullet.GetComponent<Rigidbody>().velocity = Vector3.zero;
             bullet.transform.eulerAngles = Vector3.zero;

@@ -110,7 +110,7 @@ public class Tank : MonoBehaviour
 		{
             // The tank is hidden rather than destroyed so that OnGameReStart can reactivate it.
             gameObject.SetActive(false);
-            var bulletHit = ExternSpawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game), PoolObjName.tank_die);
+            var bulletHit = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.tank_die);
 			bulletHit.position = transform.position;
 			Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Despawn(bulletHit, 3);
             if (attackTank != null)
