@@ -106,7 +106,7 @@ public class TankUIView : MonoBehaviour
             {
                 if (hpDic.ContainsKey(tank) == true)
                 {
-                    hpDic[tank].fillAmount = (float)X / Singleton<TankMgr>.Instance.tankDic[tank].fullHp;
+                    hpDic[tank].fillAmount = X / Singleton<TankMgr>.Instance.tankDic[tank].fullHp;
                 }
             });
         }

@@ -101,7 +101,7 @@ public class TjTools:Singleton<TjTools>
             return null;
         }
         // The clone copies the text's components and is stretched over it by the anchors below.
-        Text underline = GameObject.Instantiate(text) as Text;
+        Text underline = GameObject.Instantiate(text);
         underline.name = "Underline";
         underline.transform.SetParent(text.transform);
         RectTransform underlineRectTransform = underline.rectTransform;

@@ -51,8 +51,8 @@ public class UIjoysticks : MonoBehaviour
         btMove = Singleton<TjTools>.Instance.Find(this.gameObject, "btMove").GetComponent<RectTransform>();
         zone = Singleton<TjTools>.Instance.Find(this.gameObject, "zone").transform;
         btShow = Singleton<TjTools>.Instance.Find(this.gameObject, "btShow").transform;
-        skillProgress = (Image)Singleton<TjTools>.Instance.Find(this.gameObject, "sliderCirlcle").GetComponent<Image>();
-        btShadow = (Image)Singleton<TjTools>.Instance.Find(this.gameObject, "btShadow").GetComponent<Image>();
+        skillProgress = Singleton<TjTools>.Instance.Find(this.gameObject, "sliderCirlcle").GetComponent<Image>();
+        btShadow = Singleton<TjTools>.Instance.Find(this.gameObject, "btShadow").GetComponent<Image>();
 
         skillProgress.fillAmount = 0;
         btShadow.fillAmount = 0;
@@ -311,7 +311,7 @@ public class UIjoysticks : MonoBehaviour
             StopCoroutine(skillCoroutine);
         }
         // total must be non-zero; current equal to total fills the ring and schedules the hide.
-        skillProgress.fillAmount = (float)current / (float)total;
+        skillProgress.fillAmount = (float)current / total;
         if (current == total)
         {
             skillCoroutine = StartCoroutine(HideSkillProgress());
