@@ -88,7 +88,6 @@ public class FireController : MonoBehaviour
         else
         {
             RaycastHit hitInfo;
-            hitInfo = new RaycastHit();
             //主相机发射出射线
             Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
             // If the ray hits nothing, hitInfo.point stays at the world origin, so the turret

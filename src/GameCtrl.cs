@@ -82,7 +82,6 @@ public class GameCtrl : MonoBehaviour
         Singleton<TankMgr>.Instance.Init();
         Singleton<ScoreMgr>.Instance.Init();
         this.gameObject.AddComponent<TankUIView>();
-        GameObject[] objs = GameObject.FindGameObjectsWithTag("tanUICanvas");
 
     }
 
@@ -166,9 +165,7 @@ public class GameCtrl : MonoBehaviour
     private void PlayerInit()
     {
         GameObject go = GameObject.FindGameObjectWithTag("Player");
-        Vector3 position = go.transform.position;
-        Quaternion quaternion = go.transform.rotation;
-        player = GameObject.Instantiate(Resources.Load<GameObject>(Singleton<TankSkinAndModleMgr>.Instance.GetPlayerModlePath()), position, quaternion);
+        player = GameObject.Instantiate(Resources.Load<GameObject>(Singleton<TankSkinAndModleMgr>.Instance.GetPlayerModlePath()), go.transform.position, go.transform.rotation);
         // The model prefab may carry an AI tree. DestroyImmediate removes it at once, so
         // Pause/Continue searches never see it on the player.
         if (player.GetComponent<BehaviorTree>() != null)

@@ -156,7 +156,7 @@ public class Tank : MonoBehaviour
             int n=GetComponent<TankInfo>().aiConfigID;
             // An unset aiConfigID of 0 falls back to AI config entry 2.
             n =  (n==0?2:n);
-            aiConfigId = n.ToString(); ;
+            aiConfigId = n.ToString();
             // SetAiProperty must run before SetBehaviorTree, which copies the parsed stats into
             // tree variables.
             SetAiProperty();

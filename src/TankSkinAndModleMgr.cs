@@ -158,11 +158,9 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
     /// </summary>
     public static string GetSkinPath(int skinId)
     {
-        string path=string.Empty;
         int[] data = GetSkinIfno(skinId);
         // Unlike the texture names, this path has no underscore between "skin" and the number.
-        path = string.Format("TankSkin/tank_{0}_lv{1}_skin{2}",data[0],data[1],data[2]);
-        return path;
+        return string.Format("TankSkin/tank_{0}_lv{1}_skin{2}",data[0],data[1],data[2]);
     }
 
 

@@ -17,8 +17,7 @@ public class TjTools:Singleton<TjTools>
     public double GetSeconds(DateTime startTime, DateTime endTime)
     {
         // The result is negative when endTime is before startTime.
-        TimeSpan aa = new TimeSpan(endTime.Ticks - startTime.Ticks);
-        return aa.TotalSeconds;
+        return new TimeSpan(endTime.Ticks - startTime.Ticks).TotalSeconds;
     }
     /// <summary>
     /// 注册事件
@@ -56,7 +55,6 @@ public class TjTools:Singleton<TjTools>
          length = (bounds.max.x - bounds.min.x) * 100;
          wight =  (bounds.max.y - bounds.min.y) * 100;
         //计算缩放比例 折中
-        scal = 0;
         // The smaller ratio keeps the sprite inside the target with its aspect kept. A 200x100
         // sprite in a 100x100 target gives ratios 0.5 and 1, so it becomes 100x50.
         scal = tragetScal.x / length < tragetScal.y / wight ? tragetScal.x / length : tragetScal.y / wight;
@@ -72,7 +70,6 @@ public class TjTools:Singleton<TjTools>
         length = (bounds.max.x - bounds.min.x) * 100;
         wight = (bounds.max.y - bounds.min.y) * 100;
         //计算缩放比例 折中
-        scal = 0;
         scal = tragetScal.x / length < tragetScal.y / wight ? tragetScal.x / length : tragetScal.y / wight;
 
         traget.GetComponent<RectTransform>().sizeDelta = new Vector2(length * scal, wight * scal);
@@ -206,8 +203,7 @@ public class TjTools:Singleton<TjTools>
         GameObject g = null;
         for (int i = 0; i < ob.transform.childCount; i++)
         {
-            GameObject temp = ob.transform.GetChild(i).gameObject;
-            g = Find(temp, childName);
+            g = Find(ob.transform.GetChild(i).gameObject, childName);
             if (g != null)
             {
                 break;

@@ -165,10 +165,9 @@ public class UIjoysticks : MonoBehaviour
         }
         else
         {
-            Vector3 v3s = touchPos;
-            Vector3 tempDir = ((new Vector3(v3s.x, v3s.y, 0)) - initPosition) / R;//在UI摇杆范围外 方向是点击位置的世界坐标-圆心的世界坐标
+            Vector3 tempDir = ((new Vector3(touchPos.x, touchPos.y, 0)) - initPosition) / R;//在UI摇杆范围外 方向是点击位置的世界坐标-圆心的世界坐标
 
-            btMove.position = v3s;
+            btMove.position = touchPos;
             // Normalizing the local position and scaling by r keeps the knob on the circle edge,
             // measured from the parent's local origin.
             btMove.localPosition = btMove.localPosition.normalized * r; //移动位置不超过技能摇杆范围 也就不超过半径r

@@ -95,9 +95,7 @@ namespace Easy2dPanel
 
 		int GetStarNum()
 		{
-			int starNum = 1;
-			
-			return starNum;
+			return 1;
 
 		}
 
