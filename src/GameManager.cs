@@ -44,7 +44,7 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     /// <summary>
-    /// Kept equal to the level limit checked in SceneMgr.LoadGameingScenes.
+    /// The last level: SceneMgr.LoadGameingScenes loads none above it.
     /// </summary>
     public int totalLevel { get { return 16; } }
     //玩家最高通过等级

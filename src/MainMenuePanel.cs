@@ -105,9 +105,9 @@ public class MainMenuePanel : TTUIPage {
         });
 
         playBt.onClick.AddListener(() => {
-            // Loads the next level after the best passed one. From 16 on, it replays maxPasstLevel
-            // instead, e.g. 5 loads 6 but 16 loads 16.
-            if (MonoSingleton<GameManager>.Instance.maxPasstLevel < 16) {
+            // Loads the next level after the best passed one. From the last level (16) on, it replays
+            // maxPasstLevel instead, e.g. 5 loads 6 but 16 loads 16.
+            if (MonoSingleton<GameManager>.Instance.maxPasstLevel < MonoSingleton<GameManager>.Instance.totalLevel) {
                 SceneMgr.Instance.LoadGameingScenes(MonoSingleton<GameManager>.Instance.maxPasstLevel + 1);
             } else {
                 SceneMgr.Instance.LoadGameingScenes(MonoSingleton<GameManager>.Instance.maxPasstLevel);

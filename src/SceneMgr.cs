@@ -22,8 +22,8 @@ public class SceneMgr : Singleton<SceneMgr>
     public string nextSceneName = string.Empty;
     public void LoadGameingScenes(int level)
     {
-        // Levels above 16 load nothing. 16 matches GameManager.totalLevel.
-        if (level <= 16)
+        // Levels above the last one load nothing.
+        if (level <= GameManager.Instance.totalLevel)
         {
             currentScenes = level;
             LoadScenes("level" + level);

@@ -114,7 +114,7 @@ public class ScoreMgr : Singleton<ScoreMgr> {
 		if(isPass)
 		{
 			//最后一关就不一样了
-			if(Singleton<SceneMgr>.Instance.CurrentScenes < 16)
+			if(Singleton<SceneMgr>.Instance.CurrentScenes < MonoSingleton<GameManager>.Instance.totalLevel)
 			{
 				GameEvent.gameOverEvent.Invoke(true);
 			}
