@@ -48,7 +48,7 @@ public class Bullet : MonoBehaviour
             // The player's bullets hurt ai and boss tanks, theirs hurt the player.
             if (tank.gameObject.activeInHierarchy && (tank.tankType == TankType.player) != ownerIsPlayer)
             {
-                tank.SetAtttackTank(owner);
+                tank.SetAttackTank(owner);
                 tank.SetHp(-attack, owner);
                 Despawn();
             }

@@ -206,10 +206,10 @@ public class MainMenuePanel : TTUIPage {
                 temp = Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(currentId);
             } else {
                 // Models that aren't owned show skin id model*1000+101, e.g. 3 gives 3101. The
-                // first three entries of GetSkinIfno fill the sprite path.
+                // first three entries of GetSkinInfo fill the sprite path.
                 temp = currentId * 1000 + 101;
             }
-            int[] arry = TankSkinAndModleMgr.GetSkinIfno(temp);
+            int[] arry = TankSkinAndModleMgr.GetSkinInfo(temp);
             tankBar.GetChild(i).GetComponent<Image>().sprite = Resources.Load<Sprite>(string.Format("TankSkin/tank_{0}_lv{1}_skin{2}", arry[0], arry[1], arry[2]));
         }
     }

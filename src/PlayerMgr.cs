@@ -182,7 +182,7 @@ public class PlayerMgr: Singleton<PlayerMgr>
 	public static void SetCurrentSkinId(int skinID)
 	{
 		//如果是解锁的坦克,且是没有主战坦克的车
-		if(TankSkinAndModleMgr.GetSkinIfno(skinID)[1] == 0 )
+		if(TankSkinAndModleMgr.GetSkinInfo(skinID)[1] == 0 )
 		{
 			// Adds the model's colour tier as the tens digit. Example: skin 2101 for a model whose
 			// tier is 3 becomes 2131.

@@ -98,7 +98,7 @@ public class Tank : MonoBehaviour
 
    /// <summary>
    /// _hp is added to hp, so damage is passed in as a negative value. The killer credited is the
-   /// attackTank field set by SetAtttackTank, which clears consoleMaskAttack seconds after the last
+   /// attackTank field set by SetAttackTank, which clears consoleMaskAttack seconds after the last
    /// hit.
    /// </summary>
    public void SetHp(float _hp, Tank  attakTank=null)
@@ -144,7 +144,7 @@ public class Tank : MonoBehaviour
         killNum = 0;
         tankType = _tankType;
         isInGrass = false;
-        // wt must exist before SetAtttackTank starts ConsoleMaskAttack, which yields on it.
+        // wt must exist before SetAttackTank starts ConsoleMaskAttack, which yields on it.
         wt = new WaitForSeconds(consoleMaskAttack);
         isSkilling = false;
         // Find returns null when no child has that name, and reading .transform on it then throws.
@@ -386,7 +386,7 @@ public class Tank : MonoBehaviour
     /// Only an active tank records its attacker. StopCoroutine by name stops only coroutines
     /// started by name, so each new hit restarts the 5 s window.
     /// </summary>
-    public void SetAtttackTank(Tank tank)
+    public void SetAttackTank(Tank tank)
     {
         if(gameObject.activeInHierarchy)
         {

@@ -82,7 +82,7 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
     /// <summary>
     /// 获取坦克皮肤信息：data[0] -> 模型编号 data[1] ->等级 data[2] ->编号
     /// </summary>
-    public static int[] GetSkinIfno(int skinID)
+    public static int[] GetSkinInfo(int skinID)
     {
         int[] data=new int[3];
         data[0] = skinID/1000;
@@ -143,7 +143,7 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
 
         MeshRenderer bodyRend = tank.GetComponent<MeshRenderer>();
         MeshRenderer headRend = tank.transform.Find("paota").GetComponent<MeshRenderer>();
-        int[] data = GetSkinIfno(skinId);
+        int[] data = GetSkinInfo(skinId);
         // The texture name follows the pattern tank_{model}_lv{level}_dizuo_skin_{number}.
         // Resources.Load returns null if no texture has that name.
         bodyRend.sharedMaterial.SetTexture("_MainTex", Resources.Load<Texture>(string.Format("TankTex/tank_{0}_lv{1}_dizuo_skin_{2}", data[0], data[1], data[2])));
@@ -158,7 +158,7 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
     /// </summary>
     public static string GetSkinPath(int skinId)
     {
-        int[] data = GetSkinIfno(skinId);
+        int[] data = GetSkinInfo(skinId);
         // Unlike the texture names, this path has no underscore between "skin" and the number.
         return string.Format("TankSkin/tank_{0}_lv{1}_skin{2}",data[0],data[1],data[2]);
     }

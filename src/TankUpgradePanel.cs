@@ -449,7 +449,7 @@ public class TankUpgradePanel : TTUIPage
                 // Unowned models show their default skin, e.g. 3101 for model 3.
                 skinId = modelId * 1000 + 101;
             }
-            int[] idDic = TankSkinAndModleMgr.GetSkinIfno(skinId);
+            int[] idDic = TankSkinAndModleMgr.GetSkinInfo(skinId);
             // The three values returned fill the model, level and skin slots of the sprite name.
             tankIconBar.GetChild(i).GetComponent<Image>().sprite = Resources.Load<Sprite>($"TankSkin/tank_{idDic[0]}_lv{idDic[1]}_skin{idDic[2]}");
 
@@ -475,7 +475,7 @@ public class TankUpgradePanel : TTUIPage
             colorBar.GetChild(i).gameObject.SetActive(true);
             // Per-iteration copy: the shared loop variable would leave every handler seeing the
             // final value of i.
-            int tempIdnex = i;
+            int tempIndex = i;
             colorBtDic.Add(colorBar.GetChild(i).gameObject, tankSkinColorList[i]);
             colorBar.GetChild(i).Find("colorImg").GetComponent<Image>().color = TankSkinAndModleMgr.GetTankSkinColor(tankSkinColorList[i]);
             if ((int)tankSkinColorList[i] == colorId)
@@ -486,16 +486,16 @@ public class TankUpgradePanel : TTUIPage
             {
                 colorBar.GetChild(i).Find("choiceImg").gameObject.SetActive(false);
             }
-            colorBar.GetChild(tempIdnex).GetComponent<MyButton>().onClick.AddListener(() =>
+            colorBar.GetChild(tempIndex).GetComponent<MyButton>().onClick.AddListener(() =>
             {
-                colorId = (int)colorBtDic[colorBar.GetChild(tempIdnex).gameObject];
-                int[] idDic = TankSkinAndModleMgr.GetSkinIfno(PlayerMgr.Instance.GetLastSKinOfModle(selectModleIndex));
+                colorId = (int)colorBtDic[colorBar.GetChild(tempIndex).gameObject];
+                int[] idDic = TankSkinAndModleMgr.GetSkinInfo(PlayerMgr.Instance.GetLastSKinOfModle(selectModleIndex));
                 // Only the centre sprite changes here, using the clicked colour as the skin
                 // number. Nothing is saved until selectBt.
                 tankIconBar.GetChild(GetTankIndex(selectModleIndex - 1)).GetComponent<Image>().sprite = Resources.Load<Sprite>($"TankSkin/tank_{idDic[0]}_lv{idDic[1]}_skin{colorId}");
                 // Rebuilds the bar so the choice marker moves to the clicked colour.
                 ShowTankSkinColor();
-                Debug.Log($"点击换皮肤：{idDic[0]} {idDic[1] }  {colorId} {colorBar.GetChild(tempIdnex).gameObject.name}");
+                Debug.Log($"点击换皮肤：{idDic[0]} {idDic[1] }  {colorId} {colorBar.GetChild(tempIndex).gameObject.name}");
             });
 
         }
@@ -534,7 +534,7 @@ public class TankUpgradePanel : TTUIPage
     void OnTankUpgradeSuccess(int modleId)
     {
         //升级成功后改变坦克图标
-        int[] idDic = TankSkinAndModleMgr.GetSkinIfno(PlayerMgr.Instance.GetLastSKinOfModle(selectModleIndex));
+        int[] idDic = TankSkinAndModleMgr.GetSkinInfo(PlayerMgr.Instance.GetLastSKinOfModle(selectModleIndex));
         // The level part of the name comes from the upgraded model's new tank level, mapped
         // through GetTankModleLevel.
         tankIconBar.GetChild(GetTankIndex(selectModleIndex - 1)).GetComponent<Image>().sprite = Resources.Load<Sprite>($"TankSkin/tank_{idDic[0]}_lv{DataMgr.Instance.GetTankModleLevel(modleId, PlayerMgr.Instance.GetTankLvel(modleId))}_skin{colorId}");

@@ -153,10 +153,10 @@ public class TjTools:Singleton<TjTools>
         }
     }
 
-    public Vector3 ScreenToUIPos(Vector3 ScreeenPos,Canvas canvas)
+    public Vector3 ScreenToUIPos(Vector3 screenPos,Canvas canvas)
     {
         Vector2 pos;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, ScreeenPos, canvas.worldCamera, out pos);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, screenPos, canvas.worldCamera, out pos);
         return new Vector3(pos.x,pos.y,0);
 
 
