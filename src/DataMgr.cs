@@ -212,27 +212,27 @@ public class DataMgr : Singleton<DataMgr>
     public System.Collections.Generic.List<TankSKinColor> GetTankSkinColors(int modleIndex)
     {
         // modleIndex must match a skin row. A null result would throw on the first flag read.
-        TankSkinData tank = GetTankSkinInfo(modleIndex);
-        System.Collections.Generic.List<TankSKinColor> m_TT = new System.Collections.Generic.List<TankSKinColor>();
+        TankSkinData skinData = GetTankSkinInfo(modleIndex);
+        System.Collections.Generic.List<TankSKinColor> colors = new System.Collections.Generic.List<TankSKinColor>();
         // A colour counts only when its cell is exactly "1". The list keeps the fixed order red
         // through pink.
-        if (tank.red == "1")
-            m_TT.Add(TankSKinColor.red);
-        if (tank.orange == "1")
-            m_TT.Add(TankSKinColor.orange);
-        if (tank.yellow == "1")
-            m_TT.Add(TankSKinColor.yellow);
-        if (tank.green == "1")
-            m_TT.Add(TankSKinColor.green);
-        if (tank.blue == "1")
-            m_TT.Add(TankSKinColor.blue);
-        if (tank.indigo == "1")
-            m_TT.Add(TankSKinColor.indigo);
-        if (tank.purple == "1")
-            m_TT.Add(TankSKinColor.purple);
-        if (tank.pink == "1")
-            m_TT.Add(TankSKinColor.pink);
-        return m_TT;
+        if (skinData.red == "1")
+            colors.Add(TankSKinColor.red);
+        if (skinData.orange == "1")
+            colors.Add(TankSKinColor.orange);
+        if (skinData.yellow == "1")
+            colors.Add(TankSKinColor.yellow);
+        if (skinData.green == "1")
+            colors.Add(TankSKinColor.green);
+        if (skinData.blue == "1")
+            colors.Add(TankSKinColor.blue);
+        if (skinData.indigo == "1")
+            colors.Add(TankSKinColor.indigo);
+        if (skinData.purple == "1")
+            colors.Add(TankSKinColor.purple);
+        if (skinData.pink == "1")
+            colors.Add(TankSKinColor.pink);
+        return colors;
     }
     /// <summary>
     /// 获取卡牌信息

@@ -128,7 +128,7 @@ public class FireController : MonoBehaviour
         }
     }
 
-    void SetFireEasyButtonInactive(bool bl)
+    void SetFireEasyButtonInactive(bool isWin)
     {
         fireEasyButton.isActivated = false;
     }

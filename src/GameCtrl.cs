@@ -125,8 +125,8 @@ public class GameCtrl : MonoBehaviour
     private void BrokenWallInit()
     {
         // Only direct children get a BrokenWall; deeper descendants do not.
-        GameObject g = GameObject.FindGameObjectWithTag("brokenWallBar");
-        foreach (Transform item in g.transform)
+        GameObject brokenWallBar = GameObject.FindGameObjectWithTag("brokenWallBar");
+        foreach (Transform item in brokenWallBar.transform)
         {
             item.gameObject.AddComponent<BrokenWall>();
         }
@@ -190,9 +190,9 @@ public class GameCtrl : MonoBehaviour
     /// <summary>
     /// true means the level was won; false only shows the fail panel.
     /// </summary>
-    private void OnGameover(bool bl)
+    private void OnGameover(bool isWin)
     {
-        if (bl)
+        if (isWin)
         {
             gamePassResult = new GamePassResult();
             CardData cardData = Singleton<DataMgr>.Instance.GetCardData(MonoSingleton<GameManager>.Instance.currentLevel);

@@ -103,7 +103,7 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<MonoCtr>.Instance.Init();
 
         Singleton<TankSkinAndModleMgr>.Instance.Init();
-        GameEvent.gameOverEvent.AddListener(delegate(bool bl) { SetGameState(GameState.UI); });
+        GameEvent.gameOverEvent.AddListener(delegate(bool isWin) { SetGameState(GameState.UI); });
         GameEvent.gamePlayingEvent.AddListener(delegate() { SetGameState(GameState.Playing);ClearTaskInfo();isInPlayScenes = true; });
         GameEvent.gamePassAllEvent.AddListener(delegate() { SetGameState(GameState.UI); });
 
@@ -169,11 +169,11 @@ public class GameManager : MonoSingleton<GameManager>
     /// <summary>
     /// 忘管理器添加携程工具
     /// </summary>
-    /// <param name="merator"></param>
+    /// <param name="routine"></param>
     /// <returns></returns>
-    public Coroutine StartCortine(System.Collections.IEnumerator merator)
+    public Coroutine StartCortine(System.Collections.IEnumerator routine)
     {
-        return StartCoroutine(merator);
+        return StartCoroutine(routine);
     }
 
 
@@ -241,10 +241,10 @@ public class GameManager : MonoSingleton<GameManager>
     /// <summary>
     /// 游戏结束，如果成功通关，保存下最大关卡
     /// </summary>
-    /// <param name="bl"></param>
-    void OnGameOver(bool bl)
+    /// <param name="isWin"></param>
+    void OnGameOver(bool isWin)
     {
-        if (bl)
+        if (isWin)
         {
             Debug.LogError(maxPasstLevel + "   " + currentLevel);
             // Only ever raises the stored value. Replaying an earlier level leaves it unchanged.

@@ -70,8 +70,8 @@ public class GamePanel : TTUIPage {
         switch (MonoSingleton<GameManager>.Instance.taskInfo.taskType) {
             case TaskType.killBoss:
                 taskText.text = "击杀boss";
-                foreach (string item1 in MonoSingleton<GameManager>.Instance.taskInfo.bossId) {
-                    totalName = totalName + item1 + "/";
+                foreach (string id in MonoSingleton<GameManager>.Instance.taskInfo.bossId) {
+                    totalName = totalName + id + "/";
                 }
                 // Drops the trailing "/": ids "a","b" give "a/b/", then "a/b". An empty list stays
                 // "".
@@ -84,8 +84,8 @@ public class GamePanel : TTUIPage {
                 break;
             case TaskType.killGroup:
                 taskText.text = "击指定目标";
-                foreach (string item2 in MonoSingleton<GameManager>.Instance.taskInfo.tragetId) {
-                    totalName = totalName + item2 + "/";
+                foreach (string id in MonoSingleton<GameManager>.Instance.taskInfo.tragetId) {
+                    totalName = totalName + id + "/";
                 }
                 if (totalName.Length > 0) {
                     totalName = totalName.Remove(totalName.Length - 1);

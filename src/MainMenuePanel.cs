@@ -201,16 +201,16 @@ public class MainMenuePanel : TTUIPage {
     void ShowTankIcon() {
         for (int i = 0; i < tankBar.childCount; i++) {
             int currentId = i + 1;
-            int temp = 0;
+            int skinId = 0;
             if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(currentId)) {
-                temp = Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(currentId);
+                skinId = Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(currentId);
             } else {
                 // Models that aren't owned show skin id model*1000+101, e.g. 3 gives 3101. The
                 // first three entries of GetSkinInfo fill the sprite path.
-                temp = currentId * 1000 + 101;
+                skinId = currentId * 1000 + 101;
             }
-            int[] arry = TankSkinAndModleMgr.GetSkinInfo(temp);
-            tankBar.GetChild(i).GetComponent<Image>().sprite = Resources.Load<Sprite>(string.Format("TankSkin/tank_{0}_lv{1}_skin{2}", arry[0], arry[1], arry[2]));
+            int[] idDic = TankSkinAndModleMgr.GetSkinInfo(skinId);
+            tankBar.GetChild(i).GetComponent<Image>().sprite = Resources.Load<Sprite>(string.Format("TankSkin/tank_{0}_lv{1}_skin{2}", idDic[0], idDic[1], idDic[2]));
         }
     }
 

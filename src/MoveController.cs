@@ -96,7 +96,7 @@ public class MoveController : MonoBehaviour
         }
     }
 
-    void SetMoveEasyJoysticInactive(bool bl)
+    void SetMoveEasyJoysticInactive(bool isWin)
     {
         moveEasyJoystick.isActivated = false;
     }

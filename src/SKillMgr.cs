@@ -25,17 +25,17 @@ public class SKillMgr:Singleton<SKillMgr> {
     /// </summary>
     public void ShootOneBullet(Tank tank, PoolObjName bulletName, Vector3 offesetPos, float effectTime = 0.5f)
     {
-        GameObject o=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName)
+        GameObject bullet=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName)
             .gameObject;
-        o.transform.position = tank.bulletPos.position + tank.bulletPos.right*offesetPos.x+tank.bulletPos.up*offesetPos.y;
+        bullet.transform.position = tank.bulletPos.position + tank.bulletPos.right*offesetPos.x+tank.bulletPos.up*offesetPos.y;
 
         // Pooled bullets are reused, so velocity, rotation and scale left over from their last use
         // are reset before Init.
-        o.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        o.transform.eulerAngles = Vector3.zero;
-        o.transform.localScale = Vector3.one*0.2f;
+        bullet.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        bullet.transform.eulerAngles = Vector3.zero;
+        bullet.transform.localScale = Vector3.one*0.2f;
         // The second argument is travel time: the firing tank's range divided by its speed.
-        o.GetComponent<Bullet>().Init(tank.bulletSpeed, tank.bulletRange/tank.bulletSpeed ,tank.paota.forward, tank,tank.attack,SkillType.None);
+        bullet.GetComponent<Bullet>().Init(tank.bulletSpeed, tank.bulletRange/tank.bulletSpeed ,tank.paota.forward, tank,tank.attack,SkillType.None);
         FireEffect(effectTime, tank);
     }
 
@@ -89,14 +89,14 @@ public class SKillMgr:Singleton<SKillMgr> {
         {
             for (int i = 0; i < _oneRoundBullet; i++)
             {
-                GameObject o=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
-                o.transform.position = tank.bulletPos.position;
-                o.GetComponent<Rigidbody>().velocity = Vector3.zero;
-                o.transform.eulerAngles = Vector3.zero;
-                o.transform.localScale = Vector3.one * 0.2f;
+                GameObject bullet=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
+                bullet.transform.position = tank.bulletPos.position;
+                bullet.GetComponent<Rigidbody>().velocity = Vector3.zero;
+                bullet.transform.eulerAngles = Vector3.zero;
+                bullet.transform.localScale = Vector3.one * 0.2f;
                 // Bullets fan evenly across the angle, centred on the turret: with angle 60 and 5
                 // bullets, the yaws are -30, -15, 0, 15 and 30. A single bullet flies straight ahead.
-                o.GetComponent<Bullet>().Init(speed, attackRange/speed, Quaternion.Euler(0, _oneRoundBullet > 1 ? -angle / 2f + angle / (_oneRoundBullet - 1f) * i : 0, 0) * tank.paota.forward, tank,attack,SkillType.SanShe);
+                bullet.GetComponent<Bullet>().Init(speed, attackRange/speed, Quaternion.Euler(0, _oneRoundBullet > 1 ? -angle / 2f + angle / (_oneRoundBullet - 1f) * i : 0, 0) * tank.paota.forward, tank,attack,SkillType.SanShe);
                 FireEffect(effectTime, tank);
             }
             yield return new WaitForSeconds(0.1f);

@@ -153,10 +153,10 @@ public class Tank : MonoBehaviour
 
         if (tankType == TankType.ai|| tankType == TankType.boss)
         {
-            int n=GetComponent<TankInfo>().aiConfigID;
+            int configId=GetComponent<TankInfo>().aiConfigID;
             // An unset aiConfigID of 0 falls back to AI config entry 2.
-            n =  (n==0?2:n);
-            aiConfigId = n.ToString();
+            configId =  (configId==0?2:configId);
+            aiConfigId = configId.ToString();
             // SetAiProperty must run before SetBehaviorTree, which copies the parsed stats into
             // tree variables.
             SetAiProperty();

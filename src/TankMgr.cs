@@ -35,9 +35,9 @@ public class TankMgr :Singleton<TankMgr>{
     /// </summary>
     public void Init()
     {
-        GameObject[] GameObjects = GameObject.FindGameObjectsWithTag("ai");
+        GameObject[] aiObjects = GameObject.FindGameObjectsWithTag("ai");
         // 将其加入
-        foreach (GameObject obj in GameObjects)
+        foreach (GameObject obj in aiObjects)
         {
             // Every object tagged "ai" gets a new Tank component, and its object name becomes its
             // id.

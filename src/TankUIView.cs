@@ -73,9 +73,9 @@ public class TankUIView : MonoBehaviour
         Tank playerTank = playerTankObj.GetComponent<Tank>();
         // The row is rebuilt only when ammo is full; any other change just empties the rightmost
         // filled pip.
-        playerTank.currentBulletNum.Subscribe((X) =>
+        playerTank.currentBulletNum.Subscribe((num) =>
         {
-            UpdateBulletView(playerTankObj, X, X == playerTank.bulletNum);
+            UpdateBulletView(playerTankObj, num, num == playerTank.bulletNum);
         });
 
 
@@ -102,11 +102,11 @@ public class TankUIView : MonoBehaviour
         {
             // Throws when the tank is missing from the tank manager's table, after its UI has
             // already been added to the dictionaries.
-            Singleton<TankMgr>.Instance.tankDic[tank].hp.Subscribe((X) =>
+            Singleton<TankMgr>.Instance.tankDic[tank].hp.Subscribe((hp) =>
             {
                 if (hpDic.ContainsKey(tank) == true)
                 {
-                    hpDic[tank].fillAmount = X / Singleton<TankMgr>.Instance.tankDic[tank].fullHp;
+                    hpDic[tank].fillAmount = hp / Singleton<TankMgr>.Instance.tankDic[tank].fullHp;
                 }
             });
         }

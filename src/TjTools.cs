@@ -142,8 +142,8 @@ public class TjTools:Singleton<TjTools>
         Vector2 screenPoint = Camera.main.WorldToScreenPoint(traget);           //由摄像机的空间-》转到屏幕2D空间
         Vector2 localPoint;
       
-        var isture = RectTransformUtility.ScreenPointToLocalPointInRectangle(ui_Canvas.transform as RectTransform, screenPoint, UI_Camera, out localPoint);
-        if (isture)
+        var isConverted = RectTransformUtility.ScreenPointToLocalPointInRectangle(ui_Canvas.transform as RectTransform, screenPoint, UI_Camera, out localPoint);
+        if (isConverted)
         {
             uiRect.anchoredPosition = localPoint;
             //再次减去画布自身相对于像素坐标系的高
@@ -167,8 +167,8 @@ public class TjTools:Singleton<TjTools>
         Vector2 screenPoint = Camera.main.WorldToScreenPoint(traget);           //由摄像机的空间-》转到屏幕2D空间
         Vector2 localPoint;
 
-        var isture = RectTransformUtility.ScreenPointToLocalPointInRectangle(ui_Canvas.transform as RectTransform, screenPoint, UI_Camera, out localPoint);
-        if (isture)
+        var isConverted = RectTransformUtility.ScreenPointToLocalPointInRectangle(ui_Canvas.transform as RectTransform, screenPoint, UI_Camera, out localPoint);
+        if (isConverted)
         {
             uiRect.anchoredPosition = localPoint;
             //再次减去画布自身相对于像素坐标系的高
@@ -200,16 +200,16 @@ public class TjTools:Singleton<TjTools>
             return null;
         }
 
-        GameObject g = null;
+        GameObject found = null;
         for (int i = 0; i < ob.transform.childCount; i++)
         {
-            g = Find(ob.transform.GetChild(i).gameObject, childName);
-            if (g != null)
+            found = Find(ob.transform.GetChild(i).gameObject, childName);
+            if (found != null)
             {
                 break;
             }
         }
-        return g;
+        return found;
     }
 
 

@@ -76,13 +76,13 @@ public class UIjoysticks : MonoBehaviour
 
         GameEvent.skillProgressEvent.AddListener(ShowSkillProgress);
 
-        energySubscription = Singleton<PlayerMgr>.Instance.skillEnergyValue.Subscribe((xx) =>
+        energySubscription = Singleton<PlayerMgr>.Instance.skillEnergyValue.Subscribe((energy) =>
         {
             if (btShadow == null) return;
 
             // Aiming is blocked while energy is below the total, so OnDragBegain refuses to start
             // until the bar is full.
-            if (xx < Singleton<PlayerMgr>.Instance.totalSkillEnergyValue)
+            if (energy < Singleton<PlayerMgr>.Instance.totalSkillEnergyValue)
             {
                 isCool = true;
             }
@@ -92,7 +92,7 @@ public class UIjoysticks : MonoBehaviour
             }
             // Shadow fill is the missing share of energy, so it is 1 when empty and 0 when full;
             // with total 100 and energy 25 it shows 0.75. A total of zero would divide by zero.
-            btShadow.fillAmount = (Singleton<PlayerMgr>.Instance.totalSkillEnergyValue - xx) / Singleton<PlayerMgr>.Instance.totalSkillEnergyValue;
+            btShadow.fillAmount = (Singleton<PlayerMgr>.Instance.totalSkillEnergyValue - energy) / Singleton<PlayerMgr>.Instance.totalSkillEnergyValue;
         });
 
 
