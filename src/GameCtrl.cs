@@ -210,19 +210,19 @@ public class GameCtrl : MonoBehaviour
             // gives 3 stars, 31 s gives 2, 61 s gives 1. A win always gets at least 1.
             if (gamePassResult.time <= taskInfo.star3)
             {
-                gamePassResult.startNum = 3;
+                gamePassResult.starNum = 3;
             }
             else if (gamePassResult.time <= taskInfo.star2)
             {
-                gamePassResult.startNum = 2;
+                gamePassResult.starNum = 2;
             }
             else
             {
-                gamePassResult.startNum = 1;
+                gamePassResult.starNum = 1;
             }
 
             PlayerMgr.coinCount.Value += gamePassResult.coinCount;
-            PlayerMgr.SetLevelStart(MonoSingleton<GameManager>.Instance.currentLevel, gamePassResult.startNum);
+            PlayerMgr.SetLevelStar(MonoSingleton<GameManager>.Instance.currentLevel, gamePassResult.starNum);
             Singleton<PlayerMgr>.Instance.SetCard(gamePassResult.cardId, gamePassResult.cardNum);
 
             TTUIPage.ShowPage<GameOverSuccessPanel>();

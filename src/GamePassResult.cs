@@ -1,5 +1,5 @@
 /// <summary>
-/// Reward summary for a won level, filled by GameCtrl.OnGameover. time is whole seconds; startNum
+/// Reward summary for a won level, filled by GameCtrl.OnGameover. time is whole seconds; starNum
 /// is stars, 1 to 3.
 /// </summary>
 public class GamePassResult
@@ -27,5 +27,5 @@ public class GamePassResult
     /// <summary>
     /// 获得的星星数
     /// </summary>
-    public int startNum;
+    public int starNum;
 }

@@ -125,7 +125,7 @@ public class MainMenuePanel : TTUIPage {
         Singleton<TjTools>.Instance.AddEventTrigger(slideEveTri, EventTriggerType.PointerUp, OnPointerUp);
         // Opens the upgrade page in place of the menu only when GameManager.isShowUpgrade is set.
         // Clearing the flag makes this happen once.
-        MonoSingleton<MonoCtr>.Instance.SendEvent(ShowUpgrade());
+        MonoSingleton<MonoCtr>.Instance.RunCoroutine(ShowUpgrade());
         PlayerMgr.coinCount.Subscribe(x => {
             if (coinCountTxt != null) {
                 coinCountTxt.text = x.ToString();

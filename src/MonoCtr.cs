@@ -14,8 +14,8 @@ public class MonoCtr : MonoSingleton<MonoCtr>
     /// Lets code without its own MonoBehaviour run coroutines on this singleton. They stop if the
     /// singleton is destroyed.
     /// </summary>
-    public void SendEvent(IEnumerator callBack)
+    public void RunCoroutine(IEnumerator routine)
     {
-        StartCoroutine(callBack);
+        StartCoroutine(routine);
     }
 }

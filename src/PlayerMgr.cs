@@ -16,12 +16,12 @@ public class PlayerMgr: Singleton<PlayerMgr>
 	public static ReactiveProperty<int> coinCount;
 	//---------------- 我们需要永久保存的数据-------------------//
 
-	//已经开始过的关卡数量-分时显示
-	private static ReactiveProperty<int> startCount;
+	//获得的星星总数
+	private static ReactiveProperty<int> starCount;
 	/// <summary>
-	/// 参数一表示 关卡序列-参数二表示已经开始的数量
+	/// 参数一表示 关卡序列-参数二表示获得的星星数
 	/// </summary>
-	private Dictionary<int,int> startOfLevelDic;
+	private Dictionary<int,int> starOfLevelDic;
 
 	private Dictionary<int, int> numOfCardDic;
 
@@ -126,11 +126,11 @@ public class PlayerMgr: Singleton<PlayerMgr>
 
 		if(ES2.Exists("startOfLevelDicKey"))
         {
-			startOfLevelDic = ES2.LoadDictionary<int,int>("startOfLevelDicKey");
+			starOfLevelDic = ES2.LoadDictionary<int,int>("startOfLevelDicKey");
         }
 		else
         {
-			startOfLevelDic = new Dictionary<int, int>();
+			starOfLevelDic = new Dictionary<int, int>();
         }
 	
 		if(ES2.Exists("numOfCardDicKey"))
@@ -150,7 +150,7 @@ public class PlayerMgr: Singleton<PlayerMgr>
 			ES2.Save(x, "coinCountKey");
 		});
 
-		startCount = new ReactiveProperty<int>(TjTools.Instance.LoadES2<int>("startCountKey", 0));
+		starCount = new ReactiveProperty<int>(TjTools.Instance.LoadES2<int>("startCountKey", 0));
 		currentTankSkinID = new ReactiveProperty<int>( TjTools.Instance.LoadES2<int>("currentTankSkinIDKey", 1103));
 		// Saves on every change, including once at subscription, so the default skin is written
 		// even on a first run.
@@ -166,7 +166,7 @@ public class PlayerMgr: Singleton<PlayerMgr>
 		// level 1) and level 1 of the SanShe skill.
 		if(ownerTankSkinLis.Count <= 0 )
         {
-			LockTank(1103);
+			UnlockTank(1103);
 			SetSkillLevel(SkillType.SanShe,1);
         }
 
@@ -317,7 +317,7 @@ public class PlayerMgr: Singleton<PlayerMgr>
 	/// 解锁对应id的皮肤
 	/// </summary>
 	/// <param name="id">Identifier.</param>
-	public void LockTank(int id)
+	public void UnlockTank(int id)
 	{
 		if(!ownerTankSkinLis.Contains(id))
 		{
@@ -488,55 +488,55 @@ public class PlayerMgr: Singleton<PlayerMgr>
     }
 
 	/// <summary>
-	/// 设置关卡解锁
+	/// 设置关卡星星数
 	/// </summary>
 	/// <param name="level">Level.</param>
-	/// <param name="startCount">Start count.</param>
-	public static void SetLevelStart(int level,int startCount)
+	/// <param name="starNum">Star count.</param>
+	public static void SetLevelStar(int level,int starNum)
 	{
 		// Keeps only the best star count for each level; a lower or equal result changes nothing
 		// and saves nothing.
-		if(Singleton<PlayerMgr>.Instance.startOfLevelDic.ContainsKey(level))
+		if(Singleton<PlayerMgr>.Instance.starOfLevelDic.ContainsKey(level))
 		{
-			if(Singleton<PlayerMgr>.Instance.startOfLevelDic[level] < startCount)
+			if(Singleton<PlayerMgr>.Instance.starOfLevelDic[level] < starNum)
 			{
-				Singleton<PlayerMgr>.Instance.startOfLevelDic[level] = startCount;
-				Singleton<PlayerMgr>.Instance.RefleshTotalStart();
-				ES2.Save(Singleton<PlayerMgr>.Instance.startOfLevelDic ,"startOfLevelDicKey");
+				Singleton<PlayerMgr>.Instance.starOfLevelDic[level] = starNum;
+				Singleton<PlayerMgr>.Instance.RefleshTotalStar();
+				ES2.Save(Singleton<PlayerMgr>.Instance.starOfLevelDic ,"startOfLevelDicKey");
 			}
 		}
 		else
 		{
-			Singleton<PlayerMgr>.Instance.startOfLevelDic.Add(level,startCount);
-			Singleton<PlayerMgr>.Instance.RefleshTotalStart();
-			ES2.Save(Singleton<PlayerMgr>.Instance.startOfLevelDic ,"startOfLevelDicKey");
+			Singleton<PlayerMgr>.Instance.starOfLevelDic.Add(level,starNum);
+			Singleton<PlayerMgr>.Instance.RefleshTotalStar();
+			ES2.Save(Singleton<PlayerMgr>.Instance.starOfLevelDic ,"startOfLevelDicKey");
 		}
 	}
 
 	/// <summary>
 	/// 刷新总数
 	/// </summary>
-	private void RefleshTotalStart()
+	private void RefleshTotalStar()
 	{
 		int totalNum = 0;
-		foreach(var item in startOfLevelDic)
+		foreach(var item in starOfLevelDic)
 		{
 			// The total is rebuilt from all levels each time, so it can never drift from the
 			// per-level values.
 			totalNum += item.Value;
 		}
-		startCount.Value = totalNum;
-		ES2.Save(startCount.Value, "startCountKey");
+		starCount.Value = totalNum;
+		ES2.Save(starCount.Value, "startCountKey");
 	}
 
 	/// <summary>
 	/// 获取总的星星数量
 	/// </summary>
-	/// <returns>The total start.</returns>
-	public int GetTotalStart()
+	/// <returns>The total stars.</returns>
+	public int GetTotalStar()
 	{
-		if(startCount != null)
-			return startCount.Value;
+		if(starCount != null)
+			return starCount.Value;
 		return 0;
 	}
 

@@ -110,9 +110,9 @@ public class Tank : MonoBehaviour
 		{
             // The tank is hidden rather than destroyed so that OnGameReStart can reactivate it.
             gameObject.SetActive(false);
-            var bulletHit = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.tank_die);
-			bulletHit.position = transform.position;
-			Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Despawn(bulletHit, 3);
+            var dieEffect = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.tank_die);
+			dieEffect.position = transform.position;
+			Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Despawn(dieEffect, 3);
             if (attackTank != null)
             {
                 attackTank.killNum++;

@@ -10,7 +10,7 @@ public class TipPanel : TTUIPage
     /// <summary>
     /// Seconds the tip stays up before hiding itself.
     /// </summary>
-    float tweenTime = 1.6f;
+    float showTime = 1.6f;
 
     public TipPanel() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
     {
@@ -31,12 +31,12 @@ public class TipPanel : TTUIPage
         }
 
         // Each activation starts its own timed hide.
-        MonoSingleton<MonoCtr>.Instance.SendEvent(HideUI());
+        MonoSingleton<MonoCtr>.Instance.RunCoroutine(HideUI());
     }
 
     IEnumerator HideUI()
     {
-        yield return new WaitForSeconds(tweenTime);
+        yield return new WaitForSeconds(showTime);
         Hide();
     }
 

@@ -8,8 +8,8 @@ public class TjTools:Singleton<TjTools>
 {
     Sprite sp;
     Bounds bounds;
-    float length;
-    float wight;
+    float width;
+    float height;
     float scal;
     Vector3 pos;
     private TjTools() { }
@@ -52,14 +52,14 @@ public class TjTools:Singleton<TjTools>
         sp = traget.GetComponent<Image>().sprite;
         bounds = sp.bounds;
         //该种方式 获取的长宽比较准确 = 真正的bounds size
-         length = (bounds.max.x - bounds.min.x) * 100;
-         wight =  (bounds.max.y - bounds.min.y) * 100;
+         width = (bounds.max.x - bounds.min.x) * 100;
+         height =  (bounds.max.y - bounds.min.y) * 100;
         //计算缩放比例 折中
         // The smaller ratio keeps the sprite inside the target with its aspect kept. A 200x100
         // sprite in a 100x100 target gives ratios 0.5 and 1, so it becomes 100x50.
-        scal = tragetScal.x / length < tragetScal.y / wight ? tragetScal.x / length : tragetScal.y / wight;
+        scal = tragetScal.x / width < tragetScal.y / height ? tragetScal.x / width : tragetScal.y / height;
       
-        traget.sizeDelta = new Vector2(length * scal, wight * scal);
+        traget.sizeDelta = new Vector2(width * scal, height * scal);
     }
     public void SetTextureFit(Image traget, Vector2 tragetScal)
     {
@@ -67,12 +67,12 @@ public class TjTools:Singleton<TjTools>
         sp = traget.sprite;
         bounds = sp.bounds;
         //该种方式 获取的长宽比较准确 = 真正的bounds size
-        length = (bounds.max.x - bounds.min.x) * 100;
-        wight = (bounds.max.y - bounds.min.y) * 100;
+        width = (bounds.max.x - bounds.min.x) * 100;
+        height = (bounds.max.y - bounds.min.y) * 100;
         //计算缩放比例 折中
-        scal = tragetScal.x / length < tragetScal.y / wight ? tragetScal.x / length : tragetScal.y / wight;
+        scal = tragetScal.x / width < tragetScal.y / height ? tragetScal.x / width : tragetScal.y / height;
 
-        traget.GetComponent<RectTransform>().sizeDelta = new Vector2(length * scal, wight * scal);
+        traget.GetComponent<RectTransform>().sizeDelta = new Vector2(width * scal, height * scal);
     }
 
     /// <summary>

@@ -89,7 +89,7 @@ namespace Easy2dPanel
 			// Seconds shown as mm:ss. Example: 125 becomes 02:05. Past 99 minutes the minutes show
 			// with more than two digits.
 			timeTxt.text = (result.time/60).ToString().PadLeft(2,'0') + ":" + (result.time%60).ToString().PadLeft(2,'0');
-			ShowStar(result.startNum);
+			ShowStar(result.starNum);
 
 		}
 
