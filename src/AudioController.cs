@@ -39,7 +39,7 @@ public class AudioController : MonoBehaviour
     /// </summary>
     public void SoundPlay(AudioName audioName, float volume)
     {
-        if (MonoSingleton<GameManager>.Instance.isSound.Value)
+        if (GameManager.Instance.isSound.Value)
         {
             sound.PlayOneShot(Resources.Load<AudioClip>("Audio/" + audioName), volume);
         }

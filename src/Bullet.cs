@@ -65,6 +65,6 @@ public class Bullet : MonoBehaviour
     void Despawn()
     {
         flying = false;
-        Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Despawn(transform);
+        PoolMgr.Instance.GetPool(PoolNameEnum.Game).Despawn(transform);
     }
 }

@@ -24,7 +24,7 @@ public class FireController : MonoBehaviour
 
     Tank PlayerTank
     {
-        get { return MonoSingleton<GameManager>.Instance.PlayerTank; }
+        get { return GameManager.Instance.PlayerTank; }
     }
 
     void Awake()
@@ -42,7 +42,7 @@ public class FireController : MonoBehaviour
 
         // The button's position follows the left- or right-handed layout setting whenever it
         // changes.
-        MonoSingleton<GameManager>.Instance.operateMode.Subscribe(x =>
+        GameManager.Instance.operateMode.Subscribe(x =>
         {
             if (fireEasyButton != null)
             {
@@ -81,7 +81,7 @@ public class FireController : MonoBehaviour
             yield return 5;
             isFireAutom = true;
         //如果当前游戏状态不是playing 或是点击摇杆或是按下后0.5s
-        if (MonoSingleton<GameManager>.Instance.gameState != GameState.Playing || Math.Abs(Singleton<TjTools>.Instance.GetSeconds(GameCtrl.clickTouchOrJoysticTime, DateTime.Now)) < 0.5f)
+        if (GameManager.Instance.gameState != GameState.Playing || Math.Abs(TjTools.Instance.GetSeconds(GameCtrl.clickTouchOrJoysticTime, DateTime.Now)) < 0.5f)
         {
 
         }
@@ -94,9 +94,9 @@ public class FireController : MonoBehaviour
             // turns toward the origin.
             Physics.Raycast(ray1, out hitInfo);
             //求向量值
-            Vector3 vector = hitInfo.point - MonoSingleton<GameManager>.Instance.PlayerTank.transform.position;
+            Vector3 vector = hitInfo.point - GameManager.Instance.PlayerTank.transform.position;
             //玩家坦克的炮塔方向为点击屏幕所发出射线的方向
-            MonoSingleton<GameManager>.Instance.PlayerTank.paota.rotation = Quaternion.LookRotation(new Vector3(vector.x, 0, vector.z));
+            GameManager.Instance.PlayerTank.paota.rotation = Quaternion.LookRotation(new Vector3(vector.x, 0, vector.z));
             Fire(EasyButtonName.fire.ToString());
         }
 
@@ -148,16 +148,16 @@ public class FireController : MonoBehaviour
     /// </summary>
     private void Fire(string bt_name)
     {
-        if (bt_name == EasyButtonName.fire.ToString() && MonoSingleton<GameManager>.Instance.gameState == GameState.Playing)
+        if (bt_name == EasyButtonName.fire.ToString() && GameManager.Instance.gameState == GameState.Playing)
         {
             // One shot uses one ammo unit, even for a multi-bullet burst.
-            if (isCool == false && MonoSingleton<GameManager>.Instance.PlayerTank.currentBulletNum.Value > 0)
+            if (isCool == false && GameManager.Instance.PlayerTank.currentBulletNum.Value > 0)
             {
-                MonoSingleton<GameManager>.Instance.PlayerTank.SetBulletNum(-1);
+                GameManager.Instance.PlayerTank.SetBulletNum(-1);
                 isCool = true;
 
                 //开启一个计时器他时间到了之后再变成原始的值
-                Observable.Timer(TimeSpan.FromSeconds(MonoSingleton<GameManager>.Instance.PlayerTank.attackSpeed))
+                Observable.Timer(TimeSpan.FromSeconds(GameManager.Instance.PlayerTank.attackSpeed))
                     .Subscribe(_ =>
                     {
                         isCool = false;
@@ -165,7 +165,7 @@ public class FireController : MonoBehaviour
 
                 if (PlayerTank.bulletType == BulletType.duandan)
                 {
-                    Singleton<SKillMgr>.Instance.ShootOneBullet(MonoSingleton<GameManager>.Instance.PlayerTank,
+                    SKillMgr.Instance.ShootOneBullet(GameManager.Instance.PlayerTank,
                         PoolObjName.bulletPaodan);
                 }
                 else
@@ -189,13 +189,13 @@ public class FireController : MonoBehaviour
                         break;
                 }
 
-                Transform t = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(pName);
+                Transform t = PoolMgr.Instance.GetPool(PoolNameEnum.Game).Spawn(pName);
                 t.transform.position = PlayerTank.bulletPos.position;
                 t.transform.rotation = Quaternion.LookRotation(PlayerTank.paota.forward);
                 // The flash is parented to the turret so it moves with it, and it goes back to the
                 // pool after 3 s.
                 t.transform.SetParent(PlayerTank.paota);
-                Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game)
+                PoolMgr.Instance.GetPool(PoolNameEnum.Game)
                     .Despawn(t, 3);
             }
         }
@@ -205,7 +205,7 @@ public class FireController : MonoBehaviour
     {
         for (int i = 0; i < bulletNum; i++)
         {
-            Singleton<SKillMgr>.Instance.ShootOneBullet(MonoSingleton<GameManager>.Instance.PlayerTank,
+            SKillMgr.Instance.ShootOneBullet(GameManager.Instance.PlayerTank,
                 PoolObjName.bulletshexian,
                 new Vector3(UnityEngine.Random.Range(-0.15f, 0.15f), UnityEngine.Random.Range(-0.15f, 0.15f), 0));
             yield return new WaitForSeconds(0.1f);

@@ -70,7 +70,7 @@ public class GameCtrl : MonoBehaviour
     {
         // The Instance read is kept deliberately (see the log text). The block has no other
         // effect.
-        if (MonoSingleton<GameManager>.Instance != null)
+        if (GameManager.Instance != null)
         {
             Debug.Log("保证进入游戏时，gamemanager已经初始化，这个代码不能删除！！！");
         }
@@ -79,8 +79,8 @@ public class GameCtrl : MonoBehaviour
         // is missing, a NullReferenceException is thrown here.
         PlayerInit();
         BrokenWallInit();
-        Singleton<TankMgr>.Instance.Init();
-        Singleton<ScoreMgr>.Instance.Init();
+        TankMgr.Instance.Init();
+        ScoreMgr.Instance.Init();
         this.gameObject.AddComponent<TankUIView>();
 
     }
@@ -88,7 +88,7 @@ public class GameCtrl : MonoBehaviour
     private void Start()
     {
         Debug.Log("当前选用的皮肤是：" + PlayerMgr.GetCurrentSkinId());
-        MonoSingleton<GameManager>.Instance.SetCurrentLevel(Singleton<SceneMgr>.Instance.CurrentScenes);
+        GameManager.Instance.SetCurrentLevel(SceneMgr.Instance.CurrentScenes);
         Camera.main.transform.rotation = Quaternion.Euler(new Vector3(70, 0, 0));
         GameEvent.gameOverEvent.AddListener(OnGameover);
         GameEvent.onGameStateChangedEvent.AddListener(OnGameStateChanged);
@@ -108,12 +108,12 @@ public class GameCtrl : MonoBehaviour
             GameManager.SetGuidanceState(GuidanceState.move);
         }
         #endregion
-        GameEvent.onTaskInfoChanged.Invoke(MonoSingleton<GameManager>.Instance.taskInfoCurrent);
+        GameEvent.onTaskInfoChanged.Invoke(GameManager.Instance.taskInfoCurrent);
     }
 
     private void Update()
     {
-        if (MonoSingleton<GameManager>.Instance.gameState == GameState.Playing)
+        if (GameManager.Instance.gameState == GameState.Playing)
         {
             // Time advances only while Playing, so paused time never counts against the star
             // thresholds.
@@ -153,9 +153,9 @@ public class GameCtrl : MonoBehaviour
     private void UpdateCameraPos(Vector2 v2)
     {
         // No-op while there is no player tank.
-        if (MonoSingleton<GameManager>.Instance.PlayerTank != null)
+        if (GameManager.Instance.PlayerTank != null)
         {
-            Camera.main.transform.position = MonoSingleton<GameManager>.Instance.PlayerTank.transform.position + disPos;
+            Camera.main.transform.position = GameManager.Instance.PlayerTank.transform.position + disPos;
         }
     }
 
@@ -165,7 +165,7 @@ public class GameCtrl : MonoBehaviour
     private void PlayerInit()
     {
         GameObject go = GameObject.FindGameObjectWithTag("Player");
-        player = GameObject.Instantiate(Resources.Load<GameObject>(Singleton<TankSkinAndModleMgr>.Instance.GetPlayerModlePath()), go.transform.position, go.transform.rotation);
+        player = GameObject.Instantiate(Resources.Load<GameObject>(TankSkinAndModleMgr.Instance.GetPlayerModlePath()), go.transform.position, go.transform.rotation);
         // The model prefab may carry an AI tree. DestroyImmediate removes it at once, so
         // Pause/Continue searches never see it on the player.
         if (player.GetComponent<BehaviorTree>() != null)
@@ -177,14 +177,14 @@ public class GameCtrl : MonoBehaviour
         // tag lookups.
         DestroyImmediate(go);
         // Integer division picks the skill from the skin id, e.g. skin 2003 gives skill 2.
-        Singleton<PlayerMgr>.Instance.SetCurrentSkill(SKillMgr.GetSkill(PlayerMgr.GetCurrentSkinId() / 1000));
+        PlayerMgr.Instance.SetCurrentSkill(SKillMgr.GetSkill(PlayerMgr.GetCurrentSkinId() / 1000));
         moveController = player.AddComponent<MoveController>();
 
         fireController = player.AddComponent<FireController>();
 
         TankSkinAndModleMgr.SetTankSkin(player, PlayerMgr.GetCurrentSkinId());
         // The skill energy bar starts each level full.
-        Singleton<PlayerMgr>.Instance.skillEnergyValue.Value = Singleton<PlayerMgr>.Instance.totalSkillEnergyValue;
+        PlayerMgr.Instance.skillEnergyValue.Value = PlayerMgr.Instance.totalSkillEnergyValue;
     }
 
     /// <summary>
@@ -195,17 +195,17 @@ public class GameCtrl : MonoBehaviour
         if (isWin)
         {
             gamePassResult = new GamePassResult();
-            CardData cardData = Singleton<DataMgr>.Instance.GetCardData(MonoSingleton<GameManager>.Instance.currentLevel);
+            CardData cardData = DataMgr.Instance.GetCardData(GameManager.Instance.currentLevel);
             gamePassResult.cardId = int.Parse(cardData.cardId);
             // Random.Range with ints excludes the maximum, hence +1. For example, min 1 and max 3
             // yields 1 to 3.
             gamePassResult.cardNum = UnityEngine.Random.Range(int.Parse(cardData.min), int.Parse(cardData.max) + 1);
             gamePassResult.coinCount = 10;
             // Requires PlayerTank to still exist when a win is reported.
-            gamePassResult.killNum = MonoSingleton<GameManager>.Instance.PlayerTank.killNum;
+            gamePassResult.killNum = GameManager.Instance.PlayerTank.killNum;
             // Truncated to whole seconds, e.g. 45.9 becomes 45.
             gamePassResult.time = (int)gameTime.Value;
-            TaskInfo taskInfo = MonoSingleton<GameManager>.Instance.taskInfo;
+            TaskInfo taskInfo = GameManager.Instance.taskInfo;
             // Thresholds are inclusive and checked star3 first. With star3 30 and star2 60: 30 s
             // gives 3 stars, 31 s gives 2, 61 s gives 1. A win always gets at least 1.
             if (gamePassResult.time <= taskInfo.star3)
@@ -222,8 +222,8 @@ public class GameCtrl : MonoBehaviour
             }
 
             PlayerMgr.coinCount.Value += gamePassResult.coinCount;
-            PlayerMgr.SetLevelStar(MonoSingleton<GameManager>.Instance.currentLevel, gamePassResult.starNum);
-            Singleton<PlayerMgr>.Instance.SetCard(gamePassResult.cardId, gamePassResult.cardNum);
+            PlayerMgr.SetLevelStar(GameManager.Instance.currentLevel, gamePassResult.starNum);
+            PlayerMgr.Instance.SetCard(gamePassResult.cardId, gamePassResult.cardNum);
 
             TTUIPage.ShowPage<GameOverSuccessPanel>();
         }
@@ -313,7 +313,7 @@ public class GameCtrl : MonoBehaviour
                 traget.transform.position = ConstValue.moveTragetPos;
                 // Parented to the player tank at local zero, so the guide path starts from the
                 // tank. Its target is the "circle" child of the spawned marker.
-                wayFind = GameObject.Instantiate(Resources.Load<GameObject>("Game/guidanceWayFind"), MonoSingleton<GameManager>.Instance.PlayerTank.transform);
+                wayFind = GameObject.Instantiate(Resources.Load<GameObject>("Game/guidanceWayFind"), GameManager.Instance.PlayerTank.transform);
                 wayFind.transform.localPosition = Vector3.zero;
                 wayFind.GetComponent<AIPath>().target = traget.transform.Find("circle").transform;
                 break;
@@ -323,7 +323,7 @@ public class GameCtrl : MonoBehaviour
 
                 break;
             case GuidanceState.killAi:
-                foreach (var item in Singleton<TankMgr>.Instance.tankDic)
+                foreach (var item in TankMgr.Instance.tankDic)
                 {
                     // Every tank with this id is shown at the tutorial spot with 10 hp.
                     if (item.Value.id == "2001")
@@ -336,7 +336,7 @@ public class GameCtrl : MonoBehaviour
                 }
                 break;
             case GuidanceState.killAiInSkill:
-                foreach (var item in Singleton<TankMgr>.Instance.tankDic)
+                foreach (var item in TankMgr.Instance.tankDic)
                 {
                     if (item.Value.id == "1002")
                     {

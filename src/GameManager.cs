@@ -98,11 +98,11 @@ public class GameManager : MonoSingleton<GameManager>
         // Settings come first, because their subscriptions apply saved values immediately.
         GameSettingInit();
 
-        Singleton<PlayerMgr>.Instance.Init();
+        PlayerMgr.Instance.Init();
 
-        MonoSingleton<MonoCtr>.Instance.Init();
+        MonoCtr.Instance.Init();
 
-        Singleton<TankSkinAndModleMgr>.Instance.Init();
+        TankSkinAndModleMgr.Instance.Init();
         GameEvent.gameOverEvent.AddListener(delegate(bool isWin) { SetGameState(GameState.UI); });
         GameEvent.gamePlayingEvent.AddListener(delegate() { SetGameState(GameState.Playing);ClearTaskInfo();isInPlayScenes = true; });
         GameEvent.gamePassAllEvent.AddListener(delegate() { SetGameState(GameState.UI); });
@@ -127,22 +127,22 @@ public class GameManager : MonoSingleton<GameManager>
         // soon as it subscribes.
         this.gameObject.AddComponent<AudioController>();
 
-        currentLanguage = new ReactiveProperty<Language>(Singleton<TjTools>.Instance.LoadES2<Language>("currentLanguageKey", Language.Chinese));
+        currentLanguage = new ReactiveProperty<Language>(TjTools.Instance.LoadES2<Language>("currentLanguageKey", Language.Chinese));
         // Subscribe fires at once with the current value, so every loaded setting is saved back
         // and applied at startup.
         currentLanguage.Subscribe(x => { ES2.Save<Language>(x, "currentLanguageKey"); Debug.Log("语言设置：" + x); });
 
-        qualityIndex = new ReactiveProperty<int>(Singleton<TjTools>.Instance.LoadES2<int>("qualityIndexKey", 0));
+        qualityIndex = new ReactiveProperty<int>(TjTools.Instance.LoadES2<int>("qualityIndexKey", 0));
         // The second argument applies expensive changes such as anti-aliasing too.
         qualityIndex.Subscribe(x => { QualitySettings.SetQualityLevel(x,true);ES2.Save<int>(x, "qualityIndexKey"); Debug.Log("质量设置："+x); });
 
-        isExistShadow = new ReactiveProperty<bool>(Singleton<TjTools>.Instance.LoadES2<bool>("isExistShadowKey", true));
+        isExistShadow = new ReactiveProperty<bool>(TjTools.Instance.LoadES2<bool>("isExistShadowKey", true));
         isExistShadow.Subscribe(x => { ES2.Save<bool>(x, "isExistShadowKey"); if (x) { QualitySettings.shadows = ShadowQuality.All; } else { QualitySettings.shadows = ShadowQuality.Disable; } Debug.Log("阴影设置：" + x); });
 
-        operateMode = new ReactiveProperty<OperateMode>(Singleton<TjTools>.Instance.LoadES2<OperateMode>("operateModeKey", OperateMode.right));
+        operateMode = new ReactiveProperty<OperateMode>(TjTools.Instance.LoadES2<OperateMode>("operateModeKey", OperateMode.right));
         operateMode.Subscribe(x => { ES2.Save<OperateMode>(x, "operateModeKey"); Debug.Log("操作设置" + x); });
 
-        isSoundBk = new ReactiveProperty<bool>(Singleton<TjTools>.Instance.LoadES2<bool>("isSoundBkKey", true));
+        isSoundBk = new ReactiveProperty<bool>(TjTools.Instance.LoadES2<bool>("isSoundBkKey", true));
         isSoundBk.Subscribe(x =>
         {
             ES2.Save<bool>(x, "isSoundBkKey"); Debug.Log("音乐设置" + x);
@@ -156,13 +156,13 @@ public class GameManager : MonoSingleton<GameManager>
             }
         });
 
-        isSound = new ReactiveProperty<bool>(Singleton<TjTools>.Instance.LoadES2<bool>("isSoundKey", true));
+        isSound = new ReactiveProperty<bool>(TjTools.Instance.LoadES2<bool>("isSoundKey", true));
         isSound.Subscribe(x => { ES2.Save<bool>(x, "isSoundKey"); Debug.Log("音效设置" + x); });
 
-        isGuidance = new ReactiveProperty<bool>(Singleton<TjTools>.Instance.LoadES2<bool>("isGuidanceKey", true));
+        isGuidance = new ReactiveProperty<bool>(TjTools.Instance.LoadES2<bool>("isGuidanceKey", true));
         isGuidance.Subscribe(x => { ES2.Save<bool>(x, "isGuidanceKey");});
 
-        _maxPasstLevel = Singleton<TjTools>.Instance.LoadES2<int>("maxPasstLevelKey", 0);
+        _maxPasstLevel = TjTools.Instance.LoadES2<int>("maxPasstLevelKey", 0);
     }
 
 
@@ -204,7 +204,7 @@ public class GameManager : MonoSingleton<GameManager>
     public void SetTaskInfo(int level)
     {
         // level must have a row in the task table, or the next line throws on null.
-        TaskInfoData _taskInfoData = Singleton<DataMgr>.Instance.GetTaskInfo(level);
+        TaskInfoData _taskInfoData = DataMgr.Instance.GetTaskInfo(level);
         _taskInfoFinish = new TaskInfo();
         _taskInfoFinish.id = int.Parse(_taskInfoData.id);
         _taskInfoFinish.taskType = (TaskType)(int.Parse(_taskInfoData.taskType));
@@ -258,7 +258,7 @@ public class GameManager : MonoSingleton<GameManager>
     public static string GetCurrentLanguageText(string id)
     {
         string _text = string.Empty;
-        LanguageData _dataText = Singleton<DataMgr>.Instance.GetLanguageInfo(id);
+        LanguageData _dataText = DataMgr.Instance.GetLanguageInfo(id);
         // An unknown id yields an empty string.
         if (_dataText == null)
             return _text;

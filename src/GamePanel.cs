@@ -41,7 +41,7 @@ public class GamePanel : TTUIPage {
             if (timmingTxt == null) { return; }
             // Only missions with a positive time limit count down; timingSec stays 0 until the
             // limitTime case sets it.
-            if (MonoSingleton<GameManager>.Instance.taskInfo != null && MonoSingleton<GameManager>.Instance.taskInfo.time > 0) {
+            if (GameManager.Instance.taskInfo != null && GameManager.Instance.taskInfo.time > 0) {
                 if (timingSec >= x) {
                     int current_timeSec = (int)(timingSec - x);
                     int min = current_timeSec / 60;
@@ -54,7 +54,7 @@ public class GamePanel : TTUIPage {
         });
         pauseBt.onClick.AddListener(() => {
             ShowPage<PausePanel>();
-            MonoSingleton<GameManager>.Instance.SetGameState(GameState.Pause);
+            GameManager.Instance.SetGameState(GameState.Pause);
         });
 
         GameEvent.onTaskInfoChanged.AddListener(OnTaskUpdate);
@@ -64,13 +64,13 @@ public class GamePanel : TTUIPage {
     /// The timer is hidden first, and only the limitTime case turns it back on.
     /// </summary>
     private void OnTaskUpdate(TaskInfoCurrent taskInfoCurrent) {
-        if (MonoSingleton<GameManager>.Instance.taskInfo == null) { return; }
+        if (GameManager.Instance.taskInfo == null) { return; }
         string totalName = string.Empty;
         timmingTxt.gameObject.SetActive(false);
-        switch (MonoSingleton<GameManager>.Instance.taskInfo.taskType) {
+        switch (GameManager.Instance.taskInfo.taskType) {
             case TaskType.killBoss:
                 taskText.text = "击杀boss";
-                foreach (string id in MonoSingleton<GameManager>.Instance.taskInfo.bossId) {
+                foreach (string id in GameManager.Instance.taskInfo.bossId) {
                     totalName = totalName + id + "/";
                 }
                 // Drops the trailing "/": ids "a","b" give "a/b/", then "a/b". An empty list stays
@@ -80,31 +80,31 @@ public class GamePanel : TTUIPage {
                 }
                 taskNumText.text = totalName;
                 // Fill = achieved count / required count, e.g. 1 of 3 bosses gives 0.333.
-                taskSlider.fillAmount = (float)taskInfoCurrent.bossId.Count / MonoSingleton<GameManager>.Instance.taskInfo.bossId.Count;
+                taskSlider.fillAmount = (float)taskInfoCurrent.bossId.Count / GameManager.Instance.taskInfo.bossId.Count;
                 break;
             case TaskType.killGroup:
                 taskText.text = "击指定目标";
-                foreach (string id in MonoSingleton<GameManager>.Instance.taskInfo.tragetId) {
+                foreach (string id in GameManager.Instance.taskInfo.tragetId) {
                     totalName = totalName + id + "/";
                 }
                 if (totalName.Length > 0) {
                     totalName = totalName.Remove(totalName.Length - 1);
                 }
                 taskNumText.text = totalName;
-                taskSlider.fillAmount = (float)taskInfoCurrent.tragetId.Count / MonoSingleton<GameManager>.Instance.taskInfo.tragetId.Count;
+                taskSlider.fillAmount = (float)taskInfoCurrent.tragetId.Count / GameManager.Instance.taskInfo.tragetId.Count;
                 break;
             case TaskType.killNum:
                 taskText.text = "击杀一定数量坦克";
-                taskNumText.text = taskInfoCurrent.killNum + "/" + MonoSingleton<GameManager>.Instance.taskInfo.killNum;
+                taskNumText.text = taskInfoCurrent.killNum + "/" + GameManager.Instance.taskInfo.killNum;
                 // The float cast keeps the fraction: 3/10 gives 0.3, not integer 0.
-                taskSlider.fillAmount = ((float)taskInfoCurrent.killNum) / MonoSingleton<GameManager>.Instance.taskInfo.killNum;
+                taskSlider.fillAmount = ((float)taskInfoCurrent.killNum) / GameManager.Instance.taskInfo.killNum;
                 break;
             case TaskType.limitTime:
                 taskText.text = "限时击杀有一定数量坦克";
-                timingSec = MonoSingleton<GameManager>.Instance.taskInfo.time;
+                timingSec = GameManager.Instance.taskInfo.time;
                 timmingTxt.gameObject.SetActive(true);
-                taskNumText.text = taskInfoCurrent.killNum + "/" + MonoSingleton<GameManager>.Instance.taskInfo.killNum;
-                taskSlider.fillAmount = ((float)taskInfoCurrent.killNum) / MonoSingleton<GameManager>.Instance.taskInfo.killNum;
+                taskNumText.text = taskInfoCurrent.killNum + "/" + GameManager.Instance.taskInfo.killNum;
+                taskSlider.fillAmount = ((float)taskInfoCurrent.killNum) / GameManager.Instance.taskInfo.killNum;
                 break;
         }
     }

@@ -65,7 +65,7 @@ public class GuidanceWayFind : MonoBehaviour
             {
                 continue;
             }
-            tempCircle = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.guidanceCirclePool);
+            tempCircle = PoolMgr.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.guidanceCirclePool);
             tempCircle.position = (Vector3)seeker.lastCompletedNodePath[i].position;
             tempCircle.LookAt(aIPath.target);
             tempCircle.SetParent(wayPointBar);
@@ -83,7 +83,7 @@ public class GuidanceWayFind : MonoBehaviour
             // stay under this parent.
             if (child.gameObject.activeInHierarchy)
             {
-                Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Despawn(child);
+                PoolMgr.Instance.GetPool(PoolNameEnum.Game).Despawn(child);
             }       
         }
     }

@@ -14,7 +14,7 @@ public class LoadingScenes : MonoBehaviour
     {
         // The load is started without waiting. This loading scene stays on screen only until the
         // next scene replaces it.
-        SceneManager.LoadSceneAsync(Singleton<SceneMgr>.Instance.nextSceneName);
+        SceneManager.LoadSceneAsync(SceneMgr.Instance.nextSceneName);
         tankIcon.sprite = Resources.Load<Sprite>(TankSkinAndModleMgr.GetSkinPath(PlayerMgr.GetCurrentSkinId()));
     }
 

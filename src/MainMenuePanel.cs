@@ -107,10 +107,10 @@ public class MainMenuePanel : TTUIPage {
         playBt.onClick.AddListener(() => {
             // Loads the next level after the best passed one. From the last level (16) on, it replays
             // maxPasstLevel instead, e.g. 5 loads 6 but 16 loads 16.
-            if (MonoSingleton<GameManager>.Instance.maxPasstLevel < MonoSingleton<GameManager>.Instance.totalLevel) {
-                SceneMgr.Instance.LoadGameingScenes(MonoSingleton<GameManager>.Instance.maxPasstLevel + 1);
+            if (GameManager.Instance.maxPasstLevel < GameManager.Instance.totalLevel) {
+                SceneMgr.Instance.LoadGameingScenes(GameManager.Instance.maxPasstLevel + 1);
             } else {
-                SceneMgr.Instance.LoadGameingScenes(MonoSingleton<GameManager>.Instance.maxPasstLevel);
+                SceneMgr.Instance.LoadGameingScenes(GameManager.Instance.maxPasstLevel);
             }
         });
         settingBt.onClick.AddListener(() => {
@@ -121,11 +121,11 @@ public class MainMenuePanel : TTUIPage {
         });
 
         GameManager.isInPlayScenes = false;
-        Singleton<TjTools>.Instance.AddEventTrigger(slideEveTri, EventTriggerType.PointerDown, OnPointerDown);
-        Singleton<TjTools>.Instance.AddEventTrigger(slideEveTri, EventTriggerType.PointerUp, OnPointerUp);
+        TjTools.Instance.AddEventTrigger(slideEveTri, EventTriggerType.PointerDown, OnPointerDown);
+        TjTools.Instance.AddEventTrigger(slideEveTri, EventTriggerType.PointerUp, OnPointerUp);
         // Opens the upgrade page in place of the menu only when GameManager.isShowUpgrade is set.
         // Clearing the flag makes this happen once.
-        MonoSingleton<MonoCtr>.Instance.RunCoroutine(ShowUpgrade());
+        MonoCtr.Instance.RunCoroutine(ShowUpgrade());
         PlayerMgr.coinCount.Subscribe(x => {
             if (coinCountTxt != null) {
                 coinCountTxt.text = x.ToString();
@@ -154,7 +154,7 @@ public class MainMenuePanel : TTUIPage {
     }
 
     void ShowTitle() {
-        if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(currentSeleteId)) {
+        if (PlayerMgr.Instance.IsOwnerTankModle(currentSeleteId)) {
             tankTitle.gameObject.SetActive(true);
             lockImg.gameObject.SetActive(false);
             // Only models 1 and 2 have card icons; other ids keep the previous sprite.
@@ -169,10 +169,10 @@ public class MainMenuePanel : TTUIPage {
                     break;
             }
 
-            levelTxt.text = Singleton<PlayerMgr>.Instance.GetTankLvel(currentSeleteId).ToString();
+            levelTxt.text = PlayerMgr.Instance.GetTankLvel(currentSeleteId).ToString();
             // Cards needed = level * 10, e.g. level 3 with 12 cards shows "12/30" and fill 0.4.
-            cardTxt.text = Singleton<PlayerMgr>.Instance.GetCard(currentSeleteId) + "/" + Singleton<PlayerMgr>.Instance.GetTankLvel(currentSeleteId) * 10;
-            sliderImg.fillAmount = (float)Singleton<PlayerMgr>.Instance.GetCard(currentSeleteId) / (Singleton<PlayerMgr>.Instance.GetTankLvel(currentSeleteId) * 10);
+            cardTxt.text = PlayerMgr.Instance.GetCard(currentSeleteId) + "/" + PlayerMgr.Instance.GetTankLvel(currentSeleteId) * 10;
+            sliderImg.fillAmount = (float)PlayerMgr.Instance.GetCard(currentSeleteId) / (PlayerMgr.Instance.GetTankLvel(currentSeleteId) * 10);
 
         } else {
             tankTitle.gameObject.SetActive(false);
@@ -202,8 +202,8 @@ public class MainMenuePanel : TTUIPage {
         for (int i = 0; i < tankBar.childCount; i++) {
             int currentId = i + 1;
             int skinId = 0;
-            if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(currentId)) {
-                skinId = Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(currentId);
+            if (PlayerMgr.Instance.IsOwnerTankModle(currentId)) {
+                skinId = PlayerMgr.Instance.GetLastSKinOfModle(currentId);
             } else {
                 // Models that aren't owned show skin id model*1000+101, e.g. 3 gives 3101. The
                 // first three entries of GetSkinInfo fill the sprite path.
@@ -232,9 +232,9 @@ public class MainMenuePanel : TTUIPage {
                 // The selection changes only after the half-length shrink finishes. Until then,
                 // GetTankIndex calls, including those from a second swipe, still use the old id.
                 currentSeleteId = GetTankId(currentSeleteId - 1);
-                if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(currentSeleteId)) {
+                if (PlayerMgr.Instance.IsOwnerTankModle(currentSeleteId)) {
                     // The stored skin changes only for owned models.
-                    PlayerMgr.SetCurrentSkinId(Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(currentSeleteId));
+                    PlayerMgr.SetCurrentSkinId(PlayerMgr.Instance.GetLastSKinOfModle(currentSeleteId));
                 }
                 ShowTitle();
             });
@@ -252,8 +252,8 @@ public class MainMenuePanel : TTUIPage {
                 tankBar.GetChild(GetTankIndex(currentSeleteId - 2)).localPosition = new Vector3(xdis, ydis2, 0);
                 tankBar.GetChild(GetTankIndex(currentSeleteId - 2)).DOScale(smallScal, tweenTime * 0.5f);
                 currentSeleteId = GetTankId(currentSeleteId + 1);
-                if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(currentSeleteId)) {
-                    PlayerMgr.SetCurrentSkinId(Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(currentSeleteId));
+                if (PlayerMgr.Instance.IsOwnerTankModle(currentSeleteId)) {
+                    PlayerMgr.SetCurrentSkinId(PlayerMgr.Instance.GetLastSKinOfModle(currentSeleteId));
                 }
                 ShowTitle();
             });
@@ -300,7 +300,7 @@ public class MainMenuePanel : TTUIPage {
     /// </summary>
     void UpdateShadowInTween(int currentSeleteId) {
         lockImg.SetActive(false);
-        if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(GetTankId(currentSeleteId))) {
+        if (PlayerMgr.Instance.IsOwnerTankModle(GetTankId(currentSeleteId))) {
             tankBar.GetChild(GetTankIndex(currentSeleteId - 1)).GetComponent<Image>().DOColor(Color.white, tweenTime);
         } else {
             tankBar.GetChild(GetTankIndex(currentSeleteId - 1)).GetComponent<Image>().DOColor(greColor, tweenTime);
@@ -313,7 +313,7 @@ public class MainMenuePanel : TTUIPage {
     /// Same shading as UpdateShadowInTween, applied instantly to the current selection.
     /// </summary>
     void UpdateShadowInNoTween() {
-        if (Singleton<PlayerMgr>.Instance.IsOwnerTankModle(GetTankId(currentSeleteId))) {
+        if (PlayerMgr.Instance.IsOwnerTankModle(GetTankId(currentSeleteId))) {
             tankBar.GetChild(GetTankIndex(currentSeleteId - 1)).GetComponent<Image>().color = Color.white;
         } else {
             tankBar.GetChild(GetTankIndex(currentSeleteId - 1)).GetComponent<Image>().color = greColor;

@@ -39,7 +39,7 @@ public class MoveController : MonoBehaviour
         EasyJoystick.On_JoystickTouchStart += OnJoystickTap;
 
         // The joystick is placed on the side opposite the fire button for each layout.
-        MonoSingleton<GameManager>.Instance.operateMode.Subscribe(x =>
+        GameManager.Instance.operateMode.Subscribe(x =>
         {
             if (moveEasyJoystick != null)
             {
@@ -114,7 +114,7 @@ public class MoveController : MonoBehaviour
     void OnJoystickMove(MovingJoystick move)
     {
         // The joystick is ignored only while paused. Other non-playing states still move the tank.
-        if (move.joystickName == EasyJoysticName.move.ToString() && MonoSingleton<GameManager>.Instance.gameState != GameState.Pause)
+        if (move.joystickName == EasyJoysticName.move.ToString() && GameManager.Instance.gameState != GameState.Pause)
         {
             float joyPositionX = move.joystickAxis.x;
             // joystick position y?
@@ -133,7 +133,7 @@ public class MoveController : MonoBehaviour
     {
         // The touch time is recorded so mouse-click firing can ignore clicks that land right after
         // a joystick touch.
-        if (js.joystickName == EasyJoysticName.move.ToString() && MonoSingleton<GameManager>.Instance.gameState != GameState.Pause)
+        if (js.joystickName == EasyJoysticName.move.ToString() && GameManager.Instance.gameState != GameState.Pause)
         {
             GameCtrl.clickTouchOrJoysticTime = DateTime.Now;
         }
@@ -151,7 +151,7 @@ public class MoveController : MonoBehaviour
         // deltaTime. For example, 5 × 0.02 gives 0.1 units per frame.
         CharacterController.Move(new Vector3(transform.forward.x,0, transform.forward.z)*
                                  Time.deltaTime *
-                                 MonoSingleton<GameManager>.Instance.PlayerTank.moveSpeed);
+                                 GameManager.Instance.PlayerTank.moveSpeed);
     }
 
     void OnDestroy()

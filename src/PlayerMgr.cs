@@ -186,12 +186,12 @@ public class PlayerMgr: Singleton<PlayerMgr>
 		{
 			// Adds the model's colour tier as the tens digit. Example: skin 2101 for a model whose
 			// tier is 3 becomes 2131.
-			skinID += Singleton<DataMgr>.Instance.GetTankModleLevel(skinID / 1000, Singleton<PlayerMgr>.Instance.GetTankLvel(skinID / 1000)) * 10;
+			skinID += DataMgr.Instance.GetTankModleLevel(skinID / 1000, PlayerMgr.Instance.GetTankLvel(skinID / 1000)) * 10;
 		}
 
 		currentTankSkinID.Value = skinID;
 		// The model ID is the thousands part of the skin ID, for example 2131 / 1000 = 2.
-		Singleton<PlayerMgr>.Instance.SetLastSkinOfModle(skinID / 1000, skinID);
+		PlayerMgr.Instance.SetLastSkinOfModle(skinID / 1000, skinID);
 	}
 
 	/// <summary>
@@ -210,14 +210,14 @@ public class PlayerMgr: Singleton<PlayerMgr>
 	public static int GetCurrentSkinColorId(int modleId)
 	{
 		// Keeps the last two digits of the stored skin ID, for example 2131 % 100 = 31.
-		return Singleton<PlayerMgr>.Instance.GetLastSKinOfModle(modleId) % 100;
+		return PlayerMgr.Instance.GetLastSKinOfModle(modleId) % 100;
 	}
 
 	public SanSheSkill GetSanSheSkillInfo()
 	{
 		if(skillLevelDic.ContainsKey(SkillType.SanShe))
 		{
-			return Singleton<DataMgr>.Instance.GetSanSheSkillData(skillLevelDic[SkillType.SanShe]);
+			return DataMgr.Instance.GetSanSheSkillData(skillLevelDic[SkillType.SanShe]);
 		}
 
 		Debug.LogError("还没有这个技能");
@@ -228,7 +228,7 @@ public class PlayerMgr: Singleton<PlayerMgr>
 	{
 		if(skillLevelDic.ContainsKey(SkillType.PointShooting))
 		{
-			return Singleton<DataMgr>.Instance.GetPointShootSkillData(skillLevelDic[SkillType.PointShooting]);
+			return DataMgr.Instance.GetPointShootSkillData(skillLevelDic[SkillType.PointShooting]);
 		}
 
 		Debug.LogError("还没有这个技能");
@@ -264,11 +264,11 @@ public class PlayerMgr: Singleton<PlayerMgr>
 		switch(currentSkillType)
         {
 			case SkillType.PointShooting:
-				PointShootingSkill skillInfo = Singleton<PlayerMgr>.Instance.GetPointShootingSkillInfo();
+				PointShootingSkill skillInfo = PlayerMgr.Instance.GetPointShootingSkillInfo();
 				totalSkillEnergyValue = float.Parse(skillInfo.energyValue, CultureInfo.InvariantCulture);
 				break;
 			case SkillType.SanShe:
-				SanSheSkill skill = Singleton<PlayerMgr>.Instance.GetSanSheSkillInfo();
+				SanSheSkill skill = PlayerMgr.Instance.GetSanSheSkillInfo();
 				totalSkillEnergyValue = float.Parse(skill.energyValue, CultureInfo.InvariantCulture);
 				
 				break;
@@ -456,7 +456,7 @@ public class PlayerMgr: Singleton<PlayerMgr>
 			modleId = modleId / 1000;
         }
 		//获取升级后获得的皮肤
-		int colorLevel = Singleton<DataMgr>.Instance.GetTankModleLevel(modleId, tankLevelDic[modleId]);
+		int colorLevel = DataMgr.Instance.GetTankModleLevel(modleId, tankLevelDic[modleId]);
 		//如果是这个模型之前用过的皮肤则
 		if(lastTankSkinOfModle.ContainsKey(modleId))
         {
@@ -496,20 +496,20 @@ public class PlayerMgr: Singleton<PlayerMgr>
 	{
 		// Keeps only the best star count for each level; a lower or equal result changes nothing
 		// and saves nothing.
-		if(Singleton<PlayerMgr>.Instance.starOfLevelDic.ContainsKey(level))
+		if(PlayerMgr.Instance.starOfLevelDic.ContainsKey(level))
 		{
-			if(Singleton<PlayerMgr>.Instance.starOfLevelDic[level] < starNum)
+			if(PlayerMgr.Instance.starOfLevelDic[level] < starNum)
 			{
-				Singleton<PlayerMgr>.Instance.starOfLevelDic[level] = starNum;
-				Singleton<PlayerMgr>.Instance.RefleshTotalStar();
-				ES2.Save(Singleton<PlayerMgr>.Instance.starOfLevelDic ,"startOfLevelDicKey");
+				PlayerMgr.Instance.starOfLevelDic[level] = starNum;
+				PlayerMgr.Instance.RefleshTotalStar();
+				ES2.Save(PlayerMgr.Instance.starOfLevelDic ,"startOfLevelDicKey");
 			}
 		}
 		else
 		{
-			Singleton<PlayerMgr>.Instance.starOfLevelDic.Add(level,starNum);
-			Singleton<PlayerMgr>.Instance.RefleshTotalStar();
-			ES2.Save(Singleton<PlayerMgr>.Instance.starOfLevelDic ,"startOfLevelDicKey");
+			PlayerMgr.Instance.starOfLevelDic.Add(level,starNum);
+			PlayerMgr.Instance.RefleshTotalStar();
+			ES2.Save(PlayerMgr.Instance.starOfLevelDic ,"startOfLevelDicKey");
 		}
 	}
 

@@ -72,6 +72,6 @@ public static class ExternSpawnPool
     public static Transform Spawn(this SpawnPool spawnPool, PoolObjName poolObjName)
     {
         // The prefab name is the enum member's name.
-        return spawnPool.Spawn(Singleton<PoolMgr>.Instance.GetPoolObj(poolObjName.ToString()));
+        return spawnPool.Spawn(PoolMgr.Instance.GetPoolObj(poolObjName.ToString()));
     }
 }

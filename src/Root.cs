@@ -11,7 +11,7 @@ public class Root : MonoBehaviour
     void Start()
     {
         // The block is empty; only the Instance read remains before the menu is shown.
-        if (MonoSingleton<GameManager>.Instance != null)
+        if (GameManager.Instance != null)
         {
         }
 

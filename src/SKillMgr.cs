@@ -25,7 +25,7 @@ public class SKillMgr:Singleton<SKillMgr> {
     /// </summary>
     public void ShootOneBullet(Tank tank, PoolObjName bulletName, Vector3 offesetPos, float effectTime = 0.5f)
     {
-        GameObject bullet=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName)
+        GameObject bullet=PoolMgr.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName)
             .gameObject;
         bullet.transform.position = tank.bulletPos.position + tank.bulletPos.right*offesetPos.x+tank.bulletPos.up*offesetPos.y;
 
@@ -55,7 +55,7 @@ public class SKillMgr:Singleton<SKillMgr> {
     /// </summary>
     public void FireSanSheSkill(Tank tank, PoolObjName bulletName, float effectTime = 0.5f,Action callback = null)
     {
-        tank.skillCoroutine=MonoSingleton<GameManager>.Instance.StartCoroutine(_FireSanSheSkill(tank, bulletName, effectTime, callback));
+        tank.skillCoroutine=GameManager.Instance.StartCoroutine(_FireSanSheSkill(tank, bulletName, effectTime, callback));
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ public class SKillMgr:Singleton<SKillMgr> {
         
         // The skill settings arrive as strings and are parsed here. A malformed value throws
         // before any bullet is fired.
-        SanSheSkill info = Singleton<PlayerMgr>.Instance.GetSanSheSkillInfo();
+        SanSheSkill info = PlayerMgr.Instance.GetSanSheSkillInfo();
 
         //每轮发射的子弹数量
         int _oneRoundBullet = int.Parse(info.oneRoundBullet);
@@ -89,7 +89,7 @@ public class SKillMgr:Singleton<SKillMgr> {
         {
             for (int i = 0; i < _oneRoundBullet; i++)
             {
-                GameObject bullet=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
+                GameObject bullet=PoolMgr.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
                 bullet.transform.position = tank.bulletPos.position;
                 bullet.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 bullet.transform.eulerAngles = Vector3.zero;
@@ -118,7 +118,7 @@ public class SKillMgr:Singleton<SKillMgr> {
 
     public void FireDingDianSkill(Tank tank, PoolObjName bulletName, float effectTime = 0.5f, Action callback = null)
     {
-        tank.skillCoroutine=MonoSingleton<GameManager>.Instance.StartCoroutine(_FireDingDianSkill(tank, bulletName, effectTime, callback));
+        tank.skillCoroutine=GameManager.Instance.StartCoroutine(_FireDingDianSkill(tank, bulletName, effectTime, callback));
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class SKillMgr:Singleton<SKillMgr> {
     /// </summary>
     IEnumerator _FireDingDianSkill(Tank tank, PoolObjName bulletName, float effectTime = 0.5f, Action callback = null)
     {
-        PointShootingSkill info = Singleton<PlayerMgr>.Instance.GetPointShootingSkillInfo();
+        PointShootingSkill info = PlayerMgr.Instance.GetPointShootingSkillInfo();
         //每轮发射的子弹数量
         int _oneRoundBullet = int.Parse(info.oneRoundBullet);
         //每打一发子弹增加的攻击倍数
@@ -141,7 +141,7 @@ public class SKillMgr:Singleton<SKillMgr> {
         // The bullets are fired 0.1 s apart, and progress is reported after each one.
         for (int i = 0; i < _oneRoundBullet; i++)
         {
-            GameObject bullet=Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
+            GameObject bullet=PoolMgr.Instance.GetPool(PoolNameEnum.Game).Spawn(bulletName).gameObject;
             bullet.transform.position = tank.bulletPos.position;
             bullet.GetComponent<Rigidbody>().velocity = Vector3.zero;
             bullet.transform.eulerAngles = Vector3.zero;

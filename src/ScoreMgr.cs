@@ -44,32 +44,32 @@ public class ScoreMgr : Singleton<ScoreMgr> {
 		}
 
 		//收集当前任务的目标
-		if(MonoSingleton<GameManager>.Instance.taskInfo != null)
+		if(GameManager.Instance.taskInfo != null)
 		{
 			// A target or boss counts only if it is listed in the level's task; the same ID can be
 			// added again if it dies twice.
-			if(MonoSingleton<GameManager>.Instance.taskInfo.tragetId.Contains(tank.id))
+			if(GameManager.Instance.taskInfo.tragetId.Contains(tank.id))
 			{
-				MonoSingleton<GameManager>.Instance.taskInfoCurrent.tragetId.Add(tank.id);
+				GameManager.Instance.taskInfoCurrent.tragetId.Add(tank.id);
 			}
 
-			if(MonoSingleton<GameManager>.Instance.taskInfo.bossId.Contains(tank.id))
+			if(GameManager.Instance.taskInfo.bossId.Contains(tank.id))
 			{
-				MonoSingleton<GameManager>.Instance.taskInfoCurrent.bossId.Add(tank.id);
+				GameManager.Instance.taskInfoCurrent.bossId.Add(tank.id);
 			}
 		}
 
 		// Counts the deaths of the other side only; the player's own death ends the level as lost.
 		if(tank.tankType != TankType.player)
 		{
-			MonoSingleton<GameManager>.Instance.taskInfoCurrent.killNum++;
+			GameManager.Instance.taskInfoCurrent.killNum++;
 		}
 
 		//广播当前任务的信息
-		GameEvent.onTaskInfoChanged.Invoke(MonoSingleton<GameManager>.Instance.taskInfoCurrent);
+		GameEvent.onTaskInfoChanged.Invoke(GameManager.Instance.taskInfoCurrent);
 
 		// With no task set there is nothing to complete.
-		if(MonoSingleton<GameManager>.Instance.taskInfo == null)
+		if(GameManager.Instance.taskInfo == null)
 		{
 			return;
 		}
@@ -77,32 +77,32 @@ public class ScoreMgr : Singleton<ScoreMgr> {
 		//判断当前任务是否完成了
 		bool isPass = true;
 
-		TaskInfoCurrent currentInfo = MonoSingleton<GameManager>.Instance.taskInfoCurrent;
-		switch(MonoSingleton<GameManager>.Instance.taskInfo.taskType)
+		TaskInfoCurrent currentInfo = GameManager.Instance.taskInfoCurrent;
+		switch(GameManager.Instance.taskInfo.taskType)
 		{
 			case TaskType.killBoss:
-				if(currentInfo.bossId.Count < MonoSingleton<GameManager>.Instance.taskInfo.bossId.Count)
+				if(currentInfo.bossId.Count < GameManager.Instance.taskInfo.bossId.Count)
 				{
 					isPass = false;
 				}
 				break;
 
 			case TaskType.killGroup:
-				if(currentInfo.tragetId.Count < MonoSingleton<GameManager>.Instance.taskInfo.tragetId.Count)
+				if(currentInfo.tragetId.Count < GameManager.Instance.taskInfo.tragetId.Count)
 				{
 					isPass = false;
 				}
 				break;
 
 			case TaskType.killNum:
-				if(currentInfo.killNum < MonoSingleton<GameManager>.Instance.taskInfo.killNum)
+				if(currentInfo.killNum < GameManager.Instance.taskInfo.killNum)
 				{
 					isPass = false;
 				}
 				break;
 			// A limitTime task passes on kill count alone, the same as killNum.
 			case TaskType.limitTime:
-				if(currentInfo.killNum < MonoSingleton<GameManager>.Instance.taskInfo.killNum)
+				if(currentInfo.killNum < GameManager.Instance.taskInfo.killNum)
 				{
 					isPass = false;
 				}
@@ -114,7 +114,7 @@ public class ScoreMgr : Singleton<ScoreMgr> {
 		if(isPass)
 		{
 			//最后一关就不一样了
-			if(Singleton<SceneMgr>.Instance.CurrentScenes < MonoSingleton<GameManager>.Instance.totalLevel)
+			if(SceneMgr.Instance.CurrentScenes < GameManager.Instance.totalLevel)
 			{
 				GameEvent.gameOverEvent.Invoke(true);
 			}

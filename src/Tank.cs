@@ -110,9 +110,9 @@ public class Tank : MonoBehaviour
 		{
             // The tank is hidden rather than destroyed so that OnGameReStart can reactivate it.
             gameObject.SetActive(false);
-            var dieEffect = Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.tank_die);
+            var dieEffect = PoolMgr.Instance.GetPool(PoolNameEnum.Game).Spawn(PoolObjName.tank_die);
 			dieEffect.position = transform.position;
-			Singleton<PoolMgr>.Instance.GetPool(PoolNameEnum.Game).Despawn(dieEffect, 3);
+			PoolMgr.Instance.GetPool(PoolNameEnum.Game).Despawn(dieEffect, 3);
             if (attackTank != null)
             {
                 attackTank.killNum++;
@@ -148,8 +148,8 @@ public class Tank : MonoBehaviour
         wt = new WaitForSeconds(consoleMaskAttack);
         isSkilling = false;
         // Find returns null when no child has that name, and reading .transform on it then throws.
-        bulletPos = Singleton<TjTools>.Instance.Find(gameObject, "bulletPos").transform;
-        paota = Singleton<TjTools>.Instance.Find(gameObject, "paota").transform;
+        bulletPos = TjTools.Instance.Find(gameObject, "bulletPos").transform;
+        paota = TjTools.Instance.Find(gameObject, "paota").transform;
 
         if (tankType == TankType.ai|| tankType == TankType.boss)
         {
@@ -195,7 +195,7 @@ public class Tank : MonoBehaviour
         // failure keep their new values and the rest keep their old ones.
         try
         {
-            AiProperty aiData = Singleton<DataMgr>.Instance.GetAiData(aiConfigId);
+            AiProperty aiData = DataMgr.Instance.GetAiData(aiConfigId);
             // fullHp and attack are parsed as integers, so decimal text throws here.
             fullHp = int.Parse(aiData.fullHp);
             attack = int.Parse(aiData.attack);
@@ -254,9 +254,9 @@ public class Tank : MonoBehaviour
 
         Debug.Log("skin:"+PlayerMgr.GetCurrentSkinId());
         int skinId = PlayerMgr.GetCurrentSkinId();
-        SkinProperty skinData = Singleton<DataMgr>.Instance.GetSkinPropertyData(skinId);
+        SkinProperty skinData = DataMgr.Instance.GetSkinPropertyData(skinId);
         //获取等阶属性
-        TankUpgradeData tankUpgradeData= Singleton<DataMgr>.Instance.GetTankUpgradeInfo(skinId / 1000, Singleton<PlayerMgr>.Instance.GetTankLvel(skinId / 1000));
+        TankUpgradeData tankUpgradeData= DataMgr.Instance.GetTankUpgradeInfo(skinId / 1000, PlayerMgr.Instance.GetTankLvel(skinId / 1000));
 
         // Upgrade bonuses are percentages. Skin hp 100 with upgrade hp 20 gives 100 * (1 + 20/100)
         // = 120. Only hp, attack, moveSpeed and bulletRange get a bonus.
@@ -426,7 +426,7 @@ public class Tank : MonoBehaviour
         if (tankType == TankType.player)
         {
             currentBulletNum.Value = bulletNum;
-            Singleton<PlayerMgr>.Instance.skillEnergyValue.Value = Singleton<PlayerMgr>.Instance.totalSkillEnergyValue;
+            PlayerMgr.Instance.skillEnergyValue.Value = PlayerMgr.Instance.totalSkillEnergyValue;
         }
         else
         {

@@ -22,7 +22,7 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
     /// <returns></returns>
     public string GetModlePath(int modle,int level)
     {
-        int id = Singleton<DataMgr>.Instance.GetTankModleLevel(modle, level);
+        int id = DataMgr.Instance.GetTankModleLevel(modle, level);
         string path=string.Empty;
         switch (modle)
         {
@@ -66,7 +66,7 @@ public class TankSkinAndModleMgr : Singleton<TankSkinAndModleMgr>
         // The model number is the thousands part of the skin id; for example, skin 2305 gives
         // model 2.
         int modle=PlayerMgr.GetCurrentSkinId()/1000;
-        return GetModlePath(modle, Singleton<PlayerMgr>.Instance.GetTankLvel(modle));
+        return GetModlePath(modle, PlayerMgr.Instance.GetTankLvel(modle));
     }
     #endregion
 

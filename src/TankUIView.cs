@@ -58,7 +58,7 @@ public class TankUIView : MonoBehaviour
         haveBulletImg = Resources.Load<Sprite>("UI/弹匣");
         noBulletImg = Resources.Load<Sprite>("UI/弹匣空");
 
-        tankUIParent = Singleton<TjTools>.Instance.Find(GameObject.FindGameObjectWithTag("tanUICanvas"), "tankUIBar").transform;
+        tankUIParent = TjTools.Instance.Find(GameObject.FindGameObjectWithTag("tanUICanvas"), "tankUIBar").transform;
         GameObject[] aiList = GameObject.FindGameObjectsWithTag("ai");
         foreach (GameObject ai in aiList)
         {
@@ -93,20 +93,20 @@ public class TankUIView : MonoBehaviour
     void CreatTankUIview(GameObject tank)
     {
         GameObject tankUI = Instantiate(Resources.Load<GameObject>("Game/tankUI"), tankUIParent);
-        hpDic.Add(tank, Singleton<TjTools>.Instance.Find(tankUI, "hpSlider").GetComponent<Image>());
+        hpDic.Add(tank, TjTools.Instance.Find(tankUI, "hpSlider").GetComponent<Image>());
         bloodLength = hpDic[tank].GetComponent<RectTransform>().sizeDelta.x;
-        bulletDic.Add(tank, Singleton<TjTools>.Instance.Find(tankUI, "bullet").transform);
+        bulletDic.Add(tank, TjTools.Instance.Find(tankUI, "bullet").transform);
         tankUIRectDic.Add(tank, tankUI.GetComponent<RectTransform>());
 
         try
         {
             // Throws when the tank is missing from the tank manager's table, after its UI has
             // already been added to the dictionaries.
-            Singleton<TankMgr>.Instance.tankDic[tank].hp.Subscribe((hp) =>
+            TankMgr.Instance.tankDic[tank].hp.Subscribe((hp) =>
             {
                 if (hpDic.ContainsKey(tank) == true)
                 {
-                    hpDic[tank].fillAmount = hp / Singleton<TankMgr>.Instance.tankDic[tank].fullHp;
+                    hpDic[tank].fillAmount = hp / TankMgr.Instance.tankDic[tank].fullHp;
                 }
             });
         }
@@ -145,7 +145,7 @@ public class TankUIView : MonoBehaviour
 
             // A step of 1 makes the lerp go straight to the target, so the bar snaps onto the tank
             // each physics step.
-            tankUIRectDic[kv.Key].anchoredPosition = Vector3.Lerp(tankUIRectDic[kv.Key].anchoredPosition, Singleton<TjTools>.Instance.UpdateUIPosition(kv.Key.transform.position, ui_Canvas, UI_Camera, tankUIRectDic[kv.Key], offset), step);
+            tankUIRectDic[kv.Key].anchoredPosition = Vector3.Lerp(tankUIRectDic[kv.Key].anchoredPosition, TjTools.Instance.UpdateUIPosition(kv.Key.transform.position, ui_Canvas, UI_Camera, tankUIRectDic[kv.Key], offset), step);
         }
     }
 

@@ -31,7 +31,7 @@ public class TipPanel : TTUIPage
         }
 
         // Each activation starts its own timed hide.
-        MonoSingleton<MonoCtr>.Instance.RunCoroutine(HideUI());
+        MonoCtr.Instance.RunCoroutine(HideUI());
     }
 
     IEnumerator HideUI()

@@ -48,11 +48,11 @@ public class UIjoysticks : MonoBehaviour
     private void Start()
     {
         isPress = false; //不点击技能键的时候技能处于不可用状态
-        btMove = Singleton<TjTools>.Instance.Find(this.gameObject, "btMove").GetComponent<RectTransform>();
-        zone = Singleton<TjTools>.Instance.Find(this.gameObject, "zone").transform;
-        btShow = Singleton<TjTools>.Instance.Find(this.gameObject, "btShow").transform;
-        skillProgress = Singleton<TjTools>.Instance.Find(this.gameObject, "sliderCirlcle").GetComponent<Image>();
-        btShadow = Singleton<TjTools>.Instance.Find(this.gameObject, "btShadow").GetComponent<Image>();
+        btMove = TjTools.Instance.Find(this.gameObject, "btMove").GetComponent<RectTransform>();
+        zone = TjTools.Instance.Find(this.gameObject, "zone").transform;
+        btShow = TjTools.Instance.Find(this.gameObject, "btShow").transform;
+        skillProgress = TjTools.Instance.Find(this.gameObject, "sliderCirlcle").GetComponent<Image>();
+        btShadow = TjTools.Instance.Find(this.gameObject, "btShadow").GetComponent<Image>();
 
         skillProgress.fillAmount = 0;
         btShadow.fillAmount = 0;
@@ -63,26 +63,26 @@ public class UIjoysticks : MonoBehaviour
         btMove.gameObject.SetActive(false);
         zone.gameObject.SetActive(false);
 
-        Singleton<TjTools>.Instance.AddEventTrigger(btShow, EventTriggerType.PointerDown, OnDragBegain);//开始拖拽
-        Singleton<TjTools>.Instance.AddEventTrigger(btShow, EventTriggerType.Drag, OnDragIng);//拖拽中
-        Singleton<TjTools>.Instance.AddEventTrigger(btShow, EventTriggerType.PointerUp, OnDragEnd);//结束拖拽
+        TjTools.Instance.AddEventTrigger(btShow, EventTriggerType.PointerDown, OnDragBegain);//开始拖拽
+        TjTools.Instance.AddEventTrigger(btShow, EventTriggerType.Drag, OnDragIng);//拖拽中
+        TjTools.Instance.AddEventTrigger(btShow, EventTriggerType.PointerUp, OnDragEnd);//结束拖拽
 
         // R is the world distance from this object to the "move" child; it only scales a local
         // direction that is then overwritten.
-        R = Vector3.Distance(transform.position, Singleton<TjTools>.Instance.Find(this.gameObject, "move").transform.position);//player到技能摇杆中心的距离
+        R = Vector3.Distance(transform.position, TjTools.Instance.Find(this.gameObject, "move").transform.position);//player到技能摇杆中心的距离
         // r is half the zone width, so the knob's local offset is clamped to this radius and the
         // final direction falls in -1..1 per axis.
         r = zone.GetComponent<RectTransform>().sizeDelta.x / 2;//技能摇杆范围的半径
 
         GameEvent.skillProgressEvent.AddListener(ShowSkillProgress);
 
-        energySubscription = Singleton<PlayerMgr>.Instance.skillEnergyValue.Subscribe((energy) =>
+        energySubscription = PlayerMgr.Instance.skillEnergyValue.Subscribe((energy) =>
         {
             if (btShadow == null) return;
 
             // Aiming is blocked while energy is below the total, so OnDragBegain refuses to start
             // until the bar is full.
-            if (energy < Singleton<PlayerMgr>.Instance.totalSkillEnergyValue)
+            if (energy < PlayerMgr.Instance.totalSkillEnergyValue)
             {
                 isCool = true;
             }
@@ -92,12 +92,12 @@ public class UIjoysticks : MonoBehaviour
             }
             // Shadow fill is the missing share of energy, so it is 1 when empty and 0 when full;
             // with total 100 and energy 25 it shows 0.75. A total of zero would divide by zero.
-            btShadow.fillAmount = (Singleton<PlayerMgr>.Instance.totalSkillEnergyValue - energy) / Singleton<PlayerMgr>.Instance.totalSkillEnergyValue;
+            btShadow.fillAmount = (PlayerMgr.Instance.totalSkillEnergyValue - energy) / PlayerMgr.Instance.totalSkillEnergyValue;
         });
 
 
         // Both subscriptions are disposed in OnDestroy, so they stop with this joystick.
-        operateModeSubscription = MonoSingleton<GameManager>.Instance.operateMode.Subscribe((OperateMode x) =>
+        operateModeSubscription = GameManager.Instance.operateMode.Subscribe((OperateMode x) =>
         {
             if (transform!=null)//测试模式会刷新 判定一下
             {
@@ -111,7 +111,7 @@ public class UIjoysticks : MonoBehaviour
 
     void SetSkillIcon()
     {
-        switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
+        switch (PlayerMgr.Instance.CurrentSkillType)
         {
             case SkillType.PointShooting:
                 btShow.GetComponent<Image>().sprite = Resources.Load<Sprite>("skill/定点打击");
@@ -132,7 +132,7 @@ public class UIjoysticks : MonoBehaviour
         {
             return;
         }
-        switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
+        switch (PlayerMgr.Instance.CurrentSkillType)
         {
             case SkillType.SanShe:
                 {
@@ -178,16 +178,16 @@ public class UIjoysticks : MonoBehaviour
         joyPositionX = tempDir.x;
         joyPositionY = tempDir.y;
 
-        MonoSingleton<GameManager>.Instance.PlayerTank.isSkilling = true;
+        GameManager.Instance.PlayerTank.isSkilling = true;
 
         // A zero direction is skipped, since looking at its own position leaves the turret facing
         // undefined.
         if (joyPositionY != 0 || joyPositionX != 0)
         {
             //设置炮塔的朝向为技能方向
-            MonoSingleton<GameManager>.Instance.PlayerTank.paota.LookAt(new Vector3(MonoSingleton<GameManager>.Instance.PlayerTank.transform.position.x + joyPositionX, //炮塔的x朝向为摇杆x轴的值+玩家x
-                                                                    MonoSingleton<GameManager>.Instance.PlayerTank.transform.position.y,  //y坐标不变
-                                                                    MonoSingleton<GameManager>.Instance.PlayerTank.transform.position.z + joyPositionY));  //z朝向为最终型号摇杆y轴的值+玩家的z
+            GameManager.Instance.PlayerTank.paota.LookAt(new Vector3(GameManager.Instance.PlayerTank.transform.position.x + joyPositionX, //炮塔的x朝向为摇杆x轴的值+玩家x
+                                                                    GameManager.Instance.PlayerTank.transform.position.y,  //y坐标不变
+                                                                    GameManager.Instance.PlayerTank.transform.position.z + joyPositionY));  //z朝向为最终型号摇杆y轴的值+玩家的z
         }
 
     }
@@ -213,7 +213,7 @@ public class UIjoysticks : MonoBehaviour
         if (shanXingTf == null)
         {
             shanXingTf = Instantiate(Resources.Load<GameObject>("Game/shanxing")).transform;
-            shanXingTf.SetParent(MonoSingleton<GameManager>.Instance.PlayerTank.paota.transform);
+            shanXingTf.SetParent(GameManager.Instance.PlayerTank.paota.transform);
             shanXingTf.rotation = Quaternion.identity;
             shanXingTf.localPosition = Vector3.zero;
         }
@@ -230,7 +230,7 @@ public class UIjoysticks : MonoBehaviour
             touch = Input.GetTouch(0);
         }
 
-        switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
+        switch (PlayerMgr.Instance.CurrentSkillType)
         {
             case SkillType.SanShe:
                 btMove.gameObject.SetActive(true);
@@ -263,7 +263,7 @@ public class UIjoysticks : MonoBehaviour
         }
         isPress = false; //抬起按键
 
-        switch (Singleton<PlayerMgr>.Instance.CurrentSkillType)
+        switch (PlayerMgr.Instance.CurrentSkillType)
         {
             case SkillType.SanShe:
                 OnSanSheSkill_EndDrag();
@@ -274,7 +274,7 @@ public class UIjoysticks : MonoBehaviour
         }
 
         // Emptying the energy starts cooldown again through the energy subscription in Start.
-        Singleton<PlayerMgr>.Instance.skillEnergyValue.Value = 0;
+        PlayerMgr.Instance.skillEnergyValue.Value = 0;
     }
 
     void OnSanSheSkill_EndDrag()
@@ -284,18 +284,18 @@ public class UIjoysticks : MonoBehaviour
         // The knob goes back to the centre so the next press starts from the middle.
         btMove.position = initPosition;
 
-        Singleton<SKillMgr>.Instance.FireSanSheSkill(MonoSingleton<GameManager>.Instance.PlayerTank, PoolObjName.bulletPaodan, 0.1f, () =>
+        SKillMgr.Instance.FireSanSheSkill(GameManager.Instance.PlayerTank, PoolObjName.bulletPaodan, 0.1f, () =>
         {
             // The skilling flag set while dragging is cleared only when the skill manager invokes
             // this callback.
-            MonoSingleton<GameManager>.Instance.PlayerTank.isSkilling = false;
+            GameManager.Instance.PlayerTank.isSkilling = false;
         });
     }
     void OnPointShootingSkill_EndDrag()
     {
-        Singleton<SKillMgr>.Instance.FireDingDianSkill(MonoSingleton<GameManager>.Instance.PlayerTank, PoolObjName.bulletshexian, 0.1f, () =>
+        SKillMgr.Instance.FireDingDianSkill(GameManager.Instance.PlayerTank, PoolObjName.bulletshexian, 0.1f, () =>
         {
-            MonoSingleton<GameManager>.Instance.PlayerTank.isSkilling = false;
+            GameManager.Instance.PlayerTank.isSkilling = false;
         });
     }
 

@@ -145,14 +145,14 @@ namespace Easy2dPanel
 					itemBar.GetChild(i).GetChild(0).GetComponent<MyText>().text = tempIndex.ToString();
 					itemBar.GetChild(i).GetChild(1).GetComponent<MyText>().text = tempIndex.ToString();
 					// Unlocked levels are those already passed plus the next one.
-					if(tempIndex <= MonoSingleton<GameManager>.Instance.maxPasstLevel +1)
+					if(tempIndex <= GameManager.Instance.maxPasstLevel +1)
 					{
 						itemBar.GetChild(i).Find("lock").gameObject.SetActive(false);
 						itemBar.GetChild(i).GetComponent<MyButton>().onClick.AddListener(()=>
 						{
 							// tempIndex is declared inside the loop, so each handler keeps its own
 							// level number.
-							Singleton<SceneMgr>.Instance.LoadGameingScenes(tempIndex);
+							SceneMgr.Instance.LoadGameingScenes(tempIndex);
 						});	
 					}else{
 						itemBar.GetChild(i).Find("lock").gameObject.SetActive(true);

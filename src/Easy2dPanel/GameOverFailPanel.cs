@@ -24,7 +24,7 @@ namespace Easy2dPanel
 
 			restarGameBt.onClick.AddListener(()=>
 			{
-				MonoSingleton<GameManager>.Instance.SetGameState(GameState.Playing);
+				GameManager.Instance.SetGameState(GameState.Playing);
 				// Resets the kill counter through ScoreMgr.Clear before the panel closes.
 				GameEvent.gameRestarEvent.Invoke();
 				ClosePage<GameOverFailPanel>();
@@ -33,12 +33,12 @@ namespace Easy2dPanel
 
 			gotoMainUiBt.onClick.AddListener(()=>
 			{
-				Singleton<SceneMgr>.Instance.LoadScenes(ScenesName.mainMenue);
+				SceneMgr.Instance.LoadScenes(ScenesName.mainMenue);
 			});
 
 			upgradeTankBt.onClick.AddListener(()=>
 			{
-				Singleton<SceneMgr>.Instance.LoadScenes(ScenesName.mainMenue);
+				SceneMgr.Instance.LoadScenes(ScenesName.mainMenue);
 				// Set after the load request; this relies on the flag being read only once the
 				// main menu scene has loaded.
 				GameManager.isShowUpgrade = true;

@@ -43,17 +43,17 @@ namespace Easy2dPanel
 			{
 				// No upper bound is checked here; the last level goes to the pass-all panel
 				// instead of this one.
-				Singleton<SceneMgr>.Instance.LoadGameingScenes(Singleton<SceneMgr>.Instance.CurrentScenes + 1);
+				SceneMgr.Instance.LoadGameingScenes(SceneMgr.Instance.CurrentScenes + 1);
 			});
 
 			backBt.onClick.AddListener(()=>
 			{
-				Singleton<SceneMgr>.Instance.LoadScenes(ScenesName.mainMenue);
+				SceneMgr.Instance.LoadScenes(ScenesName.mainMenue);
 			});
 
 			replayBt.onClick.AddListener(()=>
 			{
-				MonoSingleton<GameManager>.Instance.SetGameState(GameState.Playing);
+				GameManager.Instance.SetGameState(GameState.Playing);
 				GameEvent.gameRestarEvent.Invoke();
 				ClosePage<GameOverSuccessPanel>();
 			});
